@@ -255,12 +255,12 @@ namespace Telbemex
         public static string sndLaser = "Sounds\\Weapons\\laser";
         public static string sndMachineGun = "Sounds\\Weapons\\machine_gun";
         //New sounds
-        public static string sndKrisDead = "Sounds\\Hero\\KrisDead";
-        public static string sndKrisLowHealth = "Sounds\\Hero\\KrisLowHealth";
-        public static string sndKrisSpawn = "Sounds\\Hero\\KrisSpawn";
-        public static string sndKrisStep = "Sounds\\Hero\\KrisStep";
-        public static string sndKrisHit1 = "Sounds\\Hero\\KrisHit1";
-        public static string sndKrisHit2 = "Sounds\\Hero\\KrisHit2";
+        public static string sndNormezaDead = "Sounds\\Hero\\KrisDead";
+        public static string sndNormezaLowHealth = "Sounds\\Hero\\KrisLowHealth";
+        public static string sndNormezaSpawn = "Sounds\\Hero\\KrisSpawn";
+        public static string sndNormezaStep = "Sounds\\Hero\\KrisStep";
+        public static string sndNormezaHit1 = "Sounds\\Hero\\KrisHit1";
+        public static string sndNormezaHit2 = "Sounds\\Hero\\KrisHit2";
 
         public static string sndMineExplosion = "Sounds\\Explosions\\mine_explosion";
 
@@ -489,13 +489,13 @@ namespace Telbemex
         public static float MegaSpiderSpawnCooldown = 5f;
 
         //Kris constants
-        public static float KrisDefaultSpeed = 2.0f;
+        public static float NormezaDefaultSpeed = 2.0f;
         /// <summary>
         /// Starting stats for the hero.
         /// </summary>
-        public static int KrisDefaultHealth = 200;
-        public static int KrisDefaultEnergy = 100;
-        public static int KrisDefaultDamageDone = 1;
+        public static int NormezaDefaultHealth = 200;
+        public static int NormezaDefaultEnergy = 100;
+        public static int NormezaDefaultDamageDone = 1;
 
         public static string BotSheet = "Sprites\\Hero\\bot_sheet";
         public static string ExtraLifeSheet = "Sprites\\Powerups\\extra_life";

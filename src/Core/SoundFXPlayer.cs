@@ -103,7 +103,7 @@ namespace Telbemex.Core {
 
 
                 if (instance[i] == null) {
-                    instance[i] = sfx.Play(fVolume);
+                    instance[i] = PlayNewInstance(fVolume);
                     bDone = true;
                     nLastInstancePlayed = i;
                     break;
@@ -112,7 +112,7 @@ namespace Telbemex.Core {
                 if (instance[i].State == SoundState.Stopped) {
                     bDone = true;
                     instance[i].Dispose();
-                    instance[i] = sfx.Play(fVolume);
+                    instance[i] = PlayNewInstance(fVolume);
                     nLastInstancePlayed = i;
                     break;
                 }
@@ -130,7 +130,7 @@ namespace Telbemex.Core {
                     nLastInstancePlayed = 0;
 
                 instance[nLastInstancePlayed].Dispose();
-                instance[nLastInstancePlayed] = sfx.Play(fVolume);
+                instance[nLastInstancePlayed] = PlayNewInstance(fVolume);
             }
 
                
@@ -138,6 +138,17 @@ namespace Telbemex.Core {
         }
 
 
+
+        /// <summary>
+        /// Starts a new instance of the sound at the given volume and hands it back.
+        /// </summary>
+        private SoundEffectInstance PlayNewInstance(float fVolume)
+        {
+            SoundEffectInstance newInstance = sfx.CreateInstance();
+            newInstance.Volume = fVolume;
+            newInstance.Play();
+            return newInstance;
+        }
 
         public void PlaySound()
         {

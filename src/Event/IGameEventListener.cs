@@ -1,7 +1,6 @@
 using Telbemex.Levels;
 using Telbemex.GameObjects;
 using Telbemex.GameObjects.Effects;
-using GameConstantsNS;
 
 namespace Telbemex.Event
 {

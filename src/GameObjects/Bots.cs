@@ -3,7 +3,6 @@ using Telbemex.Rendering;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Telbemex.AI;
 using Telbemex.Core;
 
 namespace Telbemex.GameObjects

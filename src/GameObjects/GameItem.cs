@@ -38,7 +38,7 @@ namespace Telbemex.GameObjects
 
         public bool SpawnItem( Vector2 vPosition, GameMap map, int nTeam, GameObject mOwner )
         {
-            if( m_nItemType == GameConstants.ITEM_TYPES.LandMine )
+            if( m_nItemType == GameConstants.ITEM_TYPES.LandMines )
             {
                 map.AddObject( new Items.LandMine( vPosition, map, nTeam, mOwner ) );
                 return true ;

@@ -14,8 +14,6 @@ using Telbemex.GameStates;
 using Telbemex.Levels.Survival;
 using Telbemex.GameObjects.Powerups;
 using Telbemex.UIElements;
-using Telbemex.UIElements.OnScreenMenu.Menu;
-using Telbemex.Core.XmlData;
 using Telbemex.UIElements.LevelUp;
 using Telbemex.Levels.Chapter1;
 using Telbemex.GameStates.Screens;
@@ -689,7 +687,7 @@ namespace Telbemex.GameObjects
 
             //finish up this drawbatch and start a new one with the states we need for animation.
             spriteBatch.End();
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
 
             //Draw each game object.
             foreach (GameObject gObj in m_lstGameObjects)
@@ -717,7 +715,7 @@ namespace Telbemex.GameObjects
             spriteBatch.End();
 
             //Reset our blend state for all things above the background
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             //Update the current Timeline object.
             m_tmCurrent.Draw(spriteBatch, gameTime);
@@ -740,7 +738,7 @@ namespace Telbemex.GameObjects
                 spYButton.Scale = .6f;
                 spYButton.Draw(spriteBatch);
                 spYButton.rgbaColor.A = m_bloodOverlay.rgbaColor.A;
-                Microsoft.Xna.Framework.Graphics.Color worked = Microsoft.Xna.Framework.Graphics.Color.Blue;
+                Color worked = Color.Blue;
                 worked.A = spYButton.rgbaColor.A;
                 spriteBatch.DrawString(m_HUD.m_hudFont, " at any time to view controls.", new Vector2(150, 400), worked);
             }

@@ -139,7 +139,7 @@ namespace Telbemex.GameStates
         public override void Draw(GameTime gameTime)
         {
             // start drawing
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // draw the map
             if (m_theMap != null)

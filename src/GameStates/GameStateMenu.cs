@@ -36,8 +36,8 @@ namespace Telbemex.GameStates
 			MediaPlayer.Stop();
 			txMenuBackground = Program.theGame.Content.Load<Texture2D>(GameConstants.MenuBackground);
 			sgMenuMusic = Program.theGame.Content.Load<Song>(GameConstants.MenuScreenMusic);
-            sndButtonSelected = new SoundFXPlayer(GameConstants.MenuButtonPressedSound);
-            sndButtonPressed = new SoundFXPlayer(GameConstants.MenuButtonSelectedSound);
+            sndButtonSelected = new SoundFXPlayer(GameConstants.MenuButtonPressedSound, true, 1);
+            sndButtonPressed = new SoundFXPlayer(GameConstants.MenuButtonSelectedSound, true, 1);
 			spriteBatch = new SpriteBatch(Program.theGame.GraphicsDevice);
 			txBackButton = Program.theGame.Content.Load<Texture2D>(GameConstants.BackButtonBackground);
             txCreditsBackground = Program.theGame.Content.Load<Texture2D>(GameConstants.HighScoreBackground);
@@ -116,11 +116,11 @@ namespace Telbemex.GameStates
             }
             else if (!bShowCredits && !bShowHighScore)
             {
-                if (Program.theGame.GameInput.IsNextMenuButtonPressed())
+                if (Program.theGame.GameInput.IsNextMenuButtonPressed(false))
                 {
                     uiMenuButtons.SelectNext((float)gameTime.TotalGameTime.TotalSeconds);
                 }
-                if (Program.theGame.GameInput.IsPreviousMenuButtonPressed())
+                if (Program.theGame.GameInput.IsPreviousMenuButtonPressed(false))
                 {
                     uiMenuButtons.SelectPrevious((float)gameTime.TotalGameTime.TotalSeconds);
                 }
@@ -180,7 +180,7 @@ namespace Telbemex.GameStates
         }
 		public override void Draw(GameTime gameTime)
 		{
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 			spriteBatch.Draw(txMenuBackground, vBackgroundPosition, Color.White);
 			if (bShowCredits)
 			{

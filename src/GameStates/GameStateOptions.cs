@@ -63,7 +63,7 @@ namespace Telbemex.GameStates
         }
         public override void Draw(GameTime gameTime)
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(txBackground, Vector2.Zero, Color.White);
             int nX = 75;
             int nY=400;

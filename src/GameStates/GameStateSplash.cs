@@ -249,7 +249,7 @@ namespace Telbemex.GameStates
 
         public override void Draw(GameTime gameTime)
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 #if !XBOX
 // Splash!
             spriteBatch.Draw(txSplashTexture, vSplashPosition, cCurrentColor);

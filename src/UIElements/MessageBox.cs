@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 using Telbemex.Core;
 using Telbemex.UIElements.HUD;
 using Telbemex.Rendering;
-using Telbemex.Rendering.Effects;
 using Telbemex.UIElements;
 namespace Telbemex.UIElements
 {

@@ -321,7 +321,7 @@ namespace Telbemex.GameObjects.Chapter2Enemies
             {
                 case SpiderBossState.IDLE:
                     {
-                        Microsoft.Xna.Framework.Graphics.Color savedColor;
+                        Color savedColor;
                         savedColor = m_IdleAnim.rgbaColor;
                         // Flash colour: IndianRed for flash time above 0.125 s, then Khaki until
                         // it runs out; the saved colour is restored after drawing so the tint
@@ -330,11 +330,11 @@ namespace Telbemex.GameObjects.Chapter2Enemies
                         {
                             if (m_fFlashTime > 0.125f)
                             {
-                                m_IdleAnim.rgbaColor = Microsoft.Xna.Framework.Graphics.Color.IndianRed;
+                                m_IdleAnim.rgbaColor = Color.IndianRed;
                             }
                             else
                             {
-                                m_IdleAnim.rgbaColor = Microsoft.Xna.Framework.Graphics.Color.Khaki;
+                                m_IdleAnim.rgbaColor = Color.Khaki;
                             }
                         }
 
@@ -345,17 +345,17 @@ namespace Telbemex.GameObjects.Chapter2Enemies
                     break;
                 case SpiderBossState.DRIPPING:
                     {
-                        Microsoft.Xna.Framework.Graphics.Color savedColor;
+                        Color savedColor;
                         savedColor = m_DripAnim.rgbaColor;
                         if (m_fFlashTime > 0f)
                         {
                             if (m_fFlashTime > 0.125f)
                             {
-                                m_DripAnim.rgbaColor = Microsoft.Xna.Framework.Graphics.Color.IndianRed;
+                                m_DripAnim.rgbaColor = Color.IndianRed;
                             }
                             else
                             {
-                                m_DripAnim.rgbaColor = Microsoft.Xna.Framework.Graphics.Color.Khaki;
+                                m_DripAnim.rgbaColor = Color.Khaki;
                             }
                         }
 
@@ -366,17 +366,17 @@ namespace Telbemex.GameObjects.Chapter2Enemies
                     break;
                 case SpiderBossState.DROPPING:
                     {
-                        Microsoft.Xna.Framework.Graphics.Color savedColor;
+                        Color savedColor;
                         savedColor = m_DropAnim.rgbaColor;
                         if (m_fFlashTime > 0f)
                         {
                             if (m_fFlashTime > 0.125f)
                             {
-                                m_DropAnim.rgbaColor = Microsoft.Xna.Framework.Graphics.Color.IndianRed;
+                                m_DropAnim.rgbaColor = Color.IndianRed;
                             }
                             else
                             {
-                                m_DropAnim.rgbaColor = Microsoft.Xna.Framework.Graphics.Color.Khaki;
+                                m_DropAnim.rgbaColor = Color.Khaki;
                             }
                         }
                         // The shadow stays at the landing spot while the body is drawn at the
@@ -390,17 +390,17 @@ namespace Telbemex.GameObjects.Chapter2Enemies
                     break;
                 case SpiderBossState.SPAWNING:
                     {
-                        Microsoft.Xna.Framework.Graphics.Color savedColor;
+                        Color savedColor;
                         savedColor = m_SpawningAnimation.rgbaColor;
                         if (m_fFlashTime > 0f)
                         {
                             if (m_fFlashTime > 0.125f)
                             {
-                                m_SpawningAnimation.rgbaColor = Microsoft.Xna.Framework.Graphics.Color.IndianRed;
+                                m_SpawningAnimation.rgbaColor = Color.IndianRed;
                             }
                             else
                             {
-                                m_SpawningAnimation.rgbaColor = Microsoft.Xna.Framework.Graphics.Color.Khaki;
+                                m_SpawningAnimation.rgbaColor = Color.Khaki;
                             }
                         }
                         m_SpawningAnimation.vPosition = m_vPosition;
@@ -410,17 +410,17 @@ namespace Telbemex.GameObjects.Chapter2Enemies
                     break;
                 case SpiderBossState.DEAD:
                     {
-                        Microsoft.Xna.Framework.Graphics.Color savedColor;
+                        Color savedColor;
                         savedColor = m_DeathAnim.rgbaColor;
                         if (m_fFlashTime > 0f)
                         {
                             if (m_fFlashTime > 0.125f)
                             {
-                                m_DeathAnim.rgbaColor = Microsoft.Xna.Framework.Graphics.Color.IndianRed;
+                                m_DeathAnim.rgbaColor = Color.IndianRed;
                             }
                             else
                             {
-                                m_DeathAnim.rgbaColor = Microsoft.Xna.Framework.Graphics.Color.Khaki;
+                                m_DeathAnim.rgbaColor = Color.Khaki;
                             }
                         }
                         m_DeathAnim.vPosition = m_vPosition;

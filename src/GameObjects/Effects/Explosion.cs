@@ -2,7 +2,6 @@ using Telbemex.Rendering;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Telbemex.AI;
 using Telbemex.Core;
 
 namespace Telbemex.GameObjects.Effects

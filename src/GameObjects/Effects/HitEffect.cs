@@ -22,6 +22,7 @@ namespace Telbemex.GameObjects.Effects
             // below.
             m_fMaxExpTime = 0.1f;
             m_crColor = crColor;
+            m_GameSpriteAnimated.rgbaColor = m_crColor;
             m_nDamageDone = 0;
         }
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Telbemex.Rendering;
 using Telbemex.GameObjects.Effects;
-using GameConstantsNS;
 
 namespace Telbemex.GameObjects.Powerups
 {

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.GamerServices;
 
-using GameConstantsNS;
 using Telbemex.GameObjects;
 
 namespace Telbemex.Levels.Chapter1

@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Telbemex.Rendering;
 using Telbemex.GameObjects;
-using Telbemex.GameObjects.Enemies;
 using Telbemex.GameObjects.Items;
 using Telbemex.Event;
 

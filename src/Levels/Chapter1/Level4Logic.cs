@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Input;
 using Telbemex.Core;
 using Telbemex.Event;
 using Telbemex.GameObjects;
-using Telbemex.GameObjects.PowerUps;
 
 namespace Telbemex.Levels.Chapter1
 {

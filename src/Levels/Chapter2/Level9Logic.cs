@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Telbemex.Rendering;
 using Telbemex.GameObjects;
 using Telbemex.GameObjects.Items;
-using Telbemex.GameObjects.Enemies;
 using Telbemex.Event;
 
 namespace Telbemex.Levels.Chapter2

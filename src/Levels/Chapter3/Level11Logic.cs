@@ -1,4 +1,5 @@
 using Telbemex.GameObjects;
+using Telbemex.Rendering;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Media;
 using Telbemex.GameObjects.Chapter3Enemies;

@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.GamerServices;
 
-using GameConstantsNS;
 using Telbemex.Core;
 using Telbemex.GameObjects.Powerups;
 using Telbemex.GameObjects.Chapter3Enemies;

@@ -13,7 +13,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
 
-using GameConstantsNS;
 using Telbemex.Core;
 using Telbemex.GameObjects.Chapter4Enemies;
 using Telbemex.Levels.Chapter1;

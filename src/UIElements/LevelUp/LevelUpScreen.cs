@@ -200,7 +200,7 @@ namespace Telbemex.UIElements.LevelUp
 
         public void Draw(SpriteBatch spriteBatch, GameTime gameTime)
         {
-            spriteBatch.Draw(txMenuBackground, vBackgroundPosition, Microsoft.Xna.Framework.Graphics.Color.White);
+            spriteBatch.Draw(txMenuBackground, vBackgroundPosition, Color.White);
             uiMenuButtons.Draw(gameTime, spriteBatch);
 
 
@@ -212,23 +212,23 @@ namespace Telbemex.UIElements.LevelUp
 
             // The displayed maximums must stay in step with the caps checked in Run.
             spriteBatch.DrawString(sMenuItemFont, abilities.nWeapon.ToString() + " of 10", vPosition, 
-                Microsoft.Xna.Framework.Graphics.Color.White);
+                Color.White);
             vPosition.Y += GameConstants.AbilityButtonHeightSpacing;
 
             spriteBatch.DrawString(sMenuItemFont, abilities.nVitality.ToString() + " of 5", vPosition, 
-                Microsoft.Xna.Framework.Graphics.Color.White);
+                Color.White);
             vPosition.Y += GameConstants.AbilityButtonHeightSpacing;
 
             spriteBatch.DrawString(sMenuItemFont, abilities.nSpeed.ToString() + " of 10", vPosition, 
-                Microsoft.Xna.Framework.Graphics.Color.White);
+                Color.White);
             vPosition.Y += GameConstants.AbilityButtonHeightSpacing;
 
             spriteBatch.DrawString(sMenuItemFont, abilities.nHealth.ToString() + " of 5", vPosition, 
-                Microsoft.Xna.Framework.Graphics.Color.White);
+                Color.White);
             vPosition.Y += GameConstants.AbilityButtonHeightSpacing;
 
             spriteBatch.DrawString(sMenuItemFont, abilities.nPhysique.ToString() + " of 10", vPosition,
-                Microsoft.Xna.Framework.Graphics.Color.White);
+                Color.White);
 
             // strToolTip stays null until Run has executed once, so the first Draw may skip the
             // tooltip.
@@ -238,7 +238,7 @@ namespace Telbemex.UIElements.LevelUp
                     new Vector2(
                         vBackgroundPosition.X + 12, 
                         vBackgroundPosition.Y + 252), 
-                    Microsoft.Xna.Framework.Graphics.Color.White);
+                    Color.White);
             }
 
             Vector2 vPoints = new Vector2(vBackgroundPosition.X + 5, 
@@ -246,7 +246,7 @@ namespace Telbemex.UIElements.LevelUp
 
             spriteBatch.DrawString(sMenuItemFont, "Pts : " + abilities.nUnallocated.ToString(), 
                 vPoints, 
-                Microsoft.Xna.Framework.Graphics.Color.Red);
+                Color.Red);
 
 
         }

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 
 using Telbemex.Rendering;
 using Telbemex.GameObjects;
-using Telbemex.GameObjects.Enemies;
 using Telbemex.Core;
 
 namespace Telbemex.GameObjects.Weapons.Bullets

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using Telbemex.Rendering;
 using Telbemex.GameObjects;
-using Telbemex.GameObjects.Enemies;
 using Telbemex.Core;
 
 namespace Telbemex.GameObjects.Weapons.Bullets

@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Telbemex.Tests
+{
+    /// <summary>
+    /// Runs the real game, with the controller stand-in, and steps a test script once a frame
+    /// from inside the game loop. The script yields once for each frame it waits. It steps on
+    /// Draw, between two updates, where a player's key presses arrive.
+    /// </summary>
+    public class GameRunner : DrawableGameComponent
+    {
+        /// <summary>
+        /// The keys MonoGame reads as held down; the game's platform sets the list up.
+        /// </summary>
+        static List<Keys> s_keysDown
+        {
+            get
+            {
+                return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            }
+        }
+
+        readonly IEnumerator<object> m_script;
+        Exception m_failure;
+
+        GameRunner(TelbemexGameClass game, Func<TelbemexGameClass, IEnumerable<object>> script)
+            : base(game)
+        {
+            m_script = script(game).GetEnumerator();
+        }
+
+        /// <summary>
+        /// A fresh save folder, so a test starts with nothing saved unless it writes there first.
+        /// </summary>
+        public static string NewSaveFolder()
+        {
+            string strFolder = Path.Combine(Path.GetTempPath(), "telbemex-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(strFolder);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", strFolder);
+            return Path.Combine(strFolder, "Telbemex");
+        }
+
+        public static void Play(Func<TelbemexGameClass, IEnumerable<object>> script, bool bTrial = true)
+        {
+            Environment.SetEnvironmentVariable("TELBEMEX_VIRTUAL_PAD", "1");
+            Guide.IsTrialMode = bTrial;
+            // A game is never disposed here: MonoGame cannot start another one in the same
+            // process after that. Only its controller stand-in is let go.
+            try
+            {
+                TelbemexGameClass game = new TelbemexGameClass();
+                Program.theGame = game;
+                game.InactiveSleepTime = TimeSpan.Zero;
+                GameRunner runner = new GameRunner(game, script);
+                game.Components.Add(runner);
+                game.Run();
+                foreach (IGameComponent component in game.Components)
+                {
+                    if (component is VirtualGamePad)
+                        ((VirtualGamePad)component).Dispose();
+                }
+                if (runner.m_failure != null)
+                    ExceptionDispatchInfo.Capture(runner.m_failure).Throw();
+            }
+            finally
+            {
+                Guide.IsTrialMode = true;
+                s_keysDown?.Clear();
+            }
+        }
+
+        public override void Draw(GameTime gameTime)
+        {
+            if (m_failure != null)
+                return;
+            try
+            {
+                if (!m_script.MoveNext())
+                    Game.Exit();
+            }
+            catch (Exception e)
+            {
+                m_failure = e;
+                Game.Exit();
+            }
+        }
+
+        /// <summary>
+        /// Holds the keys down for a few frames, then lets them go.
+        /// </summary>
+        public static IEnumerable<object> Press(params Keys[] keys)
+        {
+            s_keysDown.AddRange(keys);
+            for (int i = 0; i < 4; i++)
+                yield return null;
+            foreach (Keys key in keys)
+                s_keysDown.Remove(key);
+            for (int i = 0; i < 2; i++)
+                yield return null;
+        }
+
+        public static void Hold(Keys key, bool bDown)
+        {
+            s_keysDown.Remove(key);
+            if (bDown)
+                s_keysDown.Add(key);
+        }
+
+        public static IEnumerable<object> Wait(int nFrames)
+        {
+            for (int i = 0; i < nFrames; i++)
+                yield return null;
+        }
+
+        /// <summary>
+        /// Waits until the condition holds; fails the test after nMaxFrames.
+        /// </summary>
+        public static IEnumerable<object> WaitUntil(Func<bool> condition, string strWhat, int nMaxFrames = 600)
+        {
+            for (int i = 0; !condition(); i++)
+            {
+                if (i >= nMaxFrames)
+                    throw new Xunit.Sdk.XunitException("Timed out waiting for: " + strWhat);
+                yield return null;
+            }
+        }
+
+        /// <summary>
+        /// From the splash: A on the controller (Enter through the stand-in), then the menu.
+        /// </summary>
+        public static IEnumerable<object> StartToMenu(TelbemexGameClass game)
+        {
+            foreach (object o in WaitUntil(() => game.CurrentState is GameStates.GameStateSplash, "the splash")) yield return o;
+            foreach (object o in WaitUntil(() => game.GameInput.IsControllerConnected(), "the controller stand-in")) yield return o;
+            foreach (object o in Press(Keys.Enter)) yield return o;
+            foreach (object o in WaitUntil(() => game.CurrentState is GameStates.GameStateMenu, "the menu")) yield return o;
+            // The menu ignores input for half a second after it opens.
+            foreach (object o in Wait(40)) yield return o;
+        }
+    }
+}
