@@ -147,5 +147,71 @@ namespace Telbemex.Tests
             // The menu ignores input for half a second after it opens.
             foreach (object o in Wait(40)) yield return o;
         }
+
+        /// <summary>
+        /// The map that the running GameStateGame plays, or null.
+        /// </summary>
+        public static GameObjects.GameMap MapOf(TelbemexGameClass game)
+        {
+            if (!(game.CurrentState is GameStates.GameStateGame))
+                return null;
+            return (GameObjects.GameMap)typeof(GameStates.GameStateGame)
+                .GetField("m_theMap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.CurrentState);
+        }
+
+        /// <summary>
+        /// Waits until the map runs a timeline object of type T, skipping the transition screens
+        /// on the way with A.
+        /// </summary>
+        public static IEnumerable<object> SkipTo<T>(TelbemexGameClass game, int nMaxFrames = 1200)
+        {
+            for (int i = 0; !(MapOf(game) != null && MapOf(game).m_tmCurrent is T); i++)
+            {
+                if (i >= nMaxFrames)
+                    throw new Xunit.Sdk.XunitException("Timed out waiting for " + typeof(T).Name);
+                GameObjects.GameMap map = MapOf(game);
+                if (map != null && (map.m_tmCurrent is Levels.LevelTransitionScreen || map.m_tmCurrent is Levels.TransitionScreens.LevelTransitionPostMortem)
+                    && !game.GameInput.DisableInput)
+                {
+                    foreach (object o in Press(Keys.Enter)) yield return o;
+                }
+                else
+                {
+                    yield return null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Kills every enemy on the map, as a bomb does, so the level counts them and moves on.
+        /// </summary>
+        public static void KillAllEnemies(GameObjects.GameMap map)
+        {
+            foreach (GameObjects.GameObject gObj in map.m_lstGameObjects.ToArray())
+            {
+                if (gObj.m_nTeam != map.m_mHero.m_nTeam && !gObj.m_bDying && !gObj.m_bDead)
+                    gObj.ApplyEffectDamage(-100000, map.m_mHero);
+            }
+        }
+
+        /// <summary>
+        /// Kills the enemies wave after wave until the level completes, keeping the hero alive
+        /// and the ability points unspent so no level-up screen stops the play.
+        /// </summary>
+        public static IEnumerable<object> ClearLevel(TelbemexGameClass game, int nMaxFrames = 3000)
+        {
+            GameObjects.GameMap map = MapOf(game);
+            Core.TimeLineObject level = map.m_tmCurrent;
+            for (int i = 0; map.m_tmCurrent == level; i++)
+            {
+                if (i >= nMaxFrames)
+                    throw new Xunit.Sdk.XunitException("Timed out clearing " + level.GetType().Name);
+                map.m_mHero.MakeImmune(10);
+                if (map.m_lvlUpScreen == null && i % 10 == 0)
+                    KillAllEnemies(map);
+                map.m_mHero.m_ablities.nUnallocated = 0;
+                yield return null;
+            }
+        }
     }
 }

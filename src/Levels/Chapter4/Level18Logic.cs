@@ -29,8 +29,8 @@ namespace Telbemex.Levels.Chapter4
             m_nMaxWaves = 8;
             m_nCurrentWave = 0;
             m_nEnemiesPerWave = 25;
-            m_nEnemiesAlive = 4;
-            m_nEnemiesThisRound = 4;
+            m_nEnemiesAlive = 5;
+            m_nEnemiesThisRound = 5;
             utils = new Chapter3Utils();
             base.Initialize();
         }
