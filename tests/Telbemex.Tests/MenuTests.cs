@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
 using Telbemex.GameStates;
 using Xunit;
 
@@ -25,6 +26,7 @@ namespace Telbemex.Tests
                 TelbemexGameClass game = Program.theGame;
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
                 Assert.Equal(System.Environment.UserName, game.strPlayerName);
+                Assert.Contains("menu_song", MediaPlayer.Queue.ActiveSong.Name);
                 Assert.NotNull(game.storageDevice);
                 Assert.False(game.bNoSaving);
             }
@@ -71,6 +73,29 @@ namespace Telbemex.Tests
                 foreach (object o in GameRunner.Wait(40)) yield return o;
                 foreach (object o in GameRunner.Press(Keys.Escape)) yield return o;
                 Assert.False(MenuFlag(game, "bShowHighScore"));
+                Assert.IsType<GameStateMenu>(game.CurrentState);
+            }
+        }
+
+        [Fact]
+        public void CreditsShowOverTheMenuAndBackClosesThem()
+        {
+            GameRunner.NewSaveFolder();
+            GameRunner.Play(game => Script(game));
+
+            IEnumerable<object> Script(TelbemexGameClass game)
+            {
+                foreach (object o in GameRunner.StartToMenu(game)) yield return o;
+                foreach (object o in GameRunner.Press(Keys.Up)) yield return o;
+                foreach (object o in GameRunner.Wait(12)) yield return o;
+                foreach (object o in GameRunner.Press(Keys.Up)) yield return o;
+                foreach (object o in GameRunner.Wait(12)) yield return o;
+                foreach (object o in GameRunner.Press(Keys.Up)) yield return o;
+                foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
+                Assert.True(MenuFlag(game, "bShowCredits"));
+                foreach (object o in GameRunner.Wait(40)) yield return o;
+                foreach (object o in GameRunner.Press(Keys.Escape)) yield return o;
+                Assert.False(MenuFlag(game, "bShowCredits"));
                 Assert.IsType<GameStateMenu>(game.CurrentState);
             }
         }
