@@ -30,6 +30,12 @@ namespace Telbemex.Tests
             }
         }
 
+        /// <summary>
+        /// Every game run stays reachable: if the collector finalized an old, undisposed game,
+        /// its window would go and X would end the test process.
+        /// </summary>
+        static readonly List<TelbemexGameClass> s_games = new List<TelbemexGameClass>();
+
         readonly IEnumerator<object> m_script;
         Exception m_failure;
 
@@ -60,6 +66,7 @@ namespace Telbemex.Tests
             {
                 TelbemexGameClass game = new TelbemexGameClass();
                 Program.theGame = game;
+                s_games.Add(game);
                 game.InactiveSleepTime = TimeSpan.Zero;
                 GameRunner runner = new GameRunner(game, script);
                 game.Components.Add(runner);
