@@ -116,6 +116,7 @@ namespace Telbemex.Levels.Survival
             // The first wave after the opening one arrives 6 seconds in, or sooner if every enemy
             // is killed.
             fDefaultSpawnTime = 6f;
+            fSpawnTime = fDefaultSpawnTime;
         }
 
         public override void Update(GameTime gameTime)
