@@ -47,14 +47,6 @@ namespace Telbemex
             return Guide.IsTrialMode;
         }
 
-        /// <summary>
-        /// The state being run now.
-        /// </summary>
-        public GameState CurrentState
-        {
-            get { return currentState; }
-        }
-
         protected override void Initialize()
         {
             if (Environment.GetEnvironmentVariable("TELBEMEX_VIRTUAL_PAD") == "1")

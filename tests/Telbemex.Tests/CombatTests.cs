@@ -130,7 +130,7 @@ namespace Telbemex.Tests
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
                 game.highScores.highScoreData.LastChapterCompleted = 3;
                 foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState is GameStateGame, "the chapter select")) yield return o;
+                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateGame, "the chapter select")) yield return o;
                 foreach (object o in GameRunner.Wait(40)) yield return o;
                 foreach (object o in GameRunner.Press(Keys.Down)) yield return o;
                 foreach (object o in GameRunner.Wait(12)) yield return o;

@@ -191,7 +191,7 @@ namespace Telbemex.Tests
                 Assert.IsType<LevelTransitionPostMortem>(map.m_tmCurrent);
                 foreach (object o in GameRunner.SkipTo<LevelTransitionScreen>(game)) yield return o;
                 Assert.Equal(2, map.m_nCurrentChapter);
-                Assert.IsType<GameStateGame>(game.CurrentState);
+                Assert.IsType<GameStateGame>(game.CurrentState());
             }
         }
 
@@ -209,7 +209,7 @@ namespace Telbemex.Tests
                 LevelUpScreen.bCreated = false;
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
                 foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState is GameStateGame, "the chapter select")) yield return o;
+                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateGame, "the chapter select")) yield return o;
                 foreach (object o in GameRunner.Wait(40)) yield return o;
                 foreach (object o in Choose(1)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => GameRunner.MapOf(game) != null, "chapter 2")) yield return o;
@@ -244,7 +244,7 @@ namespace Telbemex.Tests
                 foreach (object o in Choose(0)) yield return o;
                 Assert.Contains(Offer, s_console.ToString());
                 SetField(purchase, "fWaitTime", 0.5f);
-                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState is GameStateMenu, "the menu", 120)) yield return o;
+                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateMenu, "the menu", 120)) yield return o;
                 Assert.True(game.IsDemo());
                 // The score is handed to the table as the game ends.
                 HighScoreData data = game.highScores.highScoreData;
@@ -420,7 +420,7 @@ namespace Telbemex.Tests
             {
                 foreach (object o in StartLevelOne(game)) yield return o;
                 GameMap map = GameRunner.MapOf(game);
-                GameState state = game.CurrentState;
+                GameState state = game.CurrentState();
                 GameLevelLogic level = (GameLevelLogic)map.m_tmCurrent;
 
                 foreach (object o in GameRunner.Press(Keys.Escape)) yield return o;
@@ -432,7 +432,7 @@ namespace Telbemex.Tests
                 // No is chosen to begin with.
                 foreach (object o in Choose(0)) yield return o;
                 Assert.Null(Field<MessageBox>(state, "mBox"));
-                Assert.Same(state, game.CurrentState);
+                Assert.Same(state, game.CurrentState());
                 foreach (object o in GameRunner.Wait(10)) yield return o;
                 Assert.True(level.m_fLevelRunningTime > fTime);
 
@@ -440,7 +440,7 @@ namespace Telbemex.Tests
                 foreach (object o in GameRunner.Press(Keys.Escape)) yield return o;
                 foreach (object o in WaitForInput(game)) yield return o;
                 foreach (object o in Choose(1, Keys.Up)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState is GameStateMenu, "the menu", 10)) yield return o;
+                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateMenu, "the menu", 10)) yield return o;
                 HighScoreData data = game.highScores.highScoreData;
                 Assert.Equal(new[] { 5000, 4500, 4200, 4000 }, data.nScores.Take(4));
                 Assert.Equal(game.strPlayerName, data.strNames[2]);
@@ -450,7 +450,7 @@ namespace Telbemex.Tests
             {
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
                 foreach (object o in Choose(3)) yield return o;
-                Assert.True(Field<bool>(game.CurrentState, "bShowHighScore"));
+                Assert.True(Field<bool>(game.CurrentState(), "bShowHighScore"));
                 HighScoreData data = game.highScores.highScoreData;
                 Assert.Equal(System.Environment.UserName, data.strNames[2]);
                 Assert.Equal(new[] { 5000, 4500, 4200, 4000, 100 }, data.nScores.Take(5));
@@ -480,10 +480,10 @@ namespace Telbemex.Tests
 
                 KillHero(map);
                 foreach (object o in GameRunner.WaitUntil(() => map.m_gameOverScreen != null, "the game-over screen", 300)) yield return o;
-                GameState state = game.CurrentState;
+                GameState state = game.CurrentState();
                 foreach (object o in WaitForInput(game)) yield return o;
                 foreach (object o in Choose(0)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState is GameStateMenu, "the menu", 10)) yield return o;
+                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateMenu, "the menu", 10)) yield return o;
             }
         }
 
@@ -498,14 +498,14 @@ namespace Telbemex.Tests
             {
                 foreach (object o in StartLevelOne(game)) yield return o;
                 GameMap map = GameRunner.MapOf(game);
-                GameState state = game.CurrentState;
+                GameState state = game.CurrentState();
                 map.m_mHero.m_nLivesRemaining = 0;
                 KillHero(map);
                 foreach (object o in GameRunner.WaitUntil(() => map.m_gameOverScreen != null, "the game-over screen", 300)) yield return o;
                 foreach (object o in WaitForInput(game)) yield return o;
                 foreach (object o in Choose(1)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState != state, "the next state", 10)) yield return o;
-                GameStateGame next = Assert.IsType<GameStateGame>(game.CurrentState);
+                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() != state, "the next state", 10)) yield return o;
+                GameStateGame next = Assert.IsType<GameStateGame>(game.CurrentState());
                 Assert.Equal(GameConstants.BackToChapterSelectTag, next.strIncomingParams);
                 Assert.NotNull(Field<ChapterSelectScreen>(next, "chpSelect"));
                 Assert.Null(GameRunner.MapOf(game));
@@ -561,7 +561,7 @@ namespace Telbemex.Tests
                     foreach (object o in KeepPointsUnspent(map, 1)) yield return o;
                 }
                 Assert.NotNull(Field<LevelTransitionPostMortem>(map.m_gameOverScreen, "pmScreen"));
-                for (int i = 0; !(game.CurrentState is GameStateMenu); i++)
+                for (int i = 0; !(game.CurrentState() is GameStateMenu); i++)
                 {
                     Assert.True(i < 600, "the menu after the post-mortem");
                     if (game.GameInput.DisableInput)
@@ -582,13 +582,13 @@ namespace Telbemex.Tests
             IEnumerable<object> Script(TelbemexGameClass game)
             {
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
-                GameState menu = game.CurrentState;
+                GameState menu = game.CurrentState();
                 foreach (object o in Choose(1)) yield return o;
                 foreach (object o in GameRunner.Wait(20)) yield return o;
                 UIButton current = Field<UIButtonGroup>(menu, "uiMenuButtons").UiButtonCurrent;
                 Assert.Equal("Survival", current.ButtonText);
                 Assert.True(current.bDisabled);
-                Assert.Same(menu, game.CurrentState);
+                Assert.Same(menu, game.CurrentState());
                 Assert.False(menu.IsDone);
             }
         }
@@ -604,17 +604,17 @@ namespace Telbemex.Tests
             IEnumerable<object> Script(TelbemexGameClass game)
             {
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
-                GameState menu = game.CurrentState;
+                GameState menu = game.CurrentState();
                 UIButton[] buttons = Field<UIButtonGroup>(menu, "uiMenuButtons").arButtons;
                 Assert.Equal(7, buttons.Length);
                 Assert.Equal("BUY NOW", buttons[6].ButtonText);
                 // Up from Story Mode wraps round to the last button.
                 foreach (object o in Choose(1, Keys.Up)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState != menu, "the next state", 10)) yield return o;
-                Assert.IsType<GameStateMenu>(game.CurrentState);
+                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() != menu, "the next state", 10)) yield return o;
+                Assert.IsType<GameStateMenu>(game.CurrentState());
                 Assert.Contains(Offer, s_console.ToString());
                 Assert.True(game.IsDemo());
-                Assert.Equal("BUY NOW", Field<UIButtonGroup>(game.CurrentState, "uiMenuButtons").arButtons.Last().ButtonText);
+                Assert.Equal("BUY NOW", Field<UIButtonGroup>(game.CurrentState(), "uiMenuButtons").arButtons.Last().ButtonText);
                 Assert.False(game.bExitToTheMenu);
             }
         }
@@ -628,7 +628,7 @@ namespace Telbemex.Tests
             string strConsole = RunGame(game => Script(game));
             Assert.Contains(Offer, strConsole);
             Assert.False(bScriptRanOut);
-            Assert.Null(Program.theGame.CurrentState);
+            Assert.Null(Program.theGame.CurrentState());
 
             IEnumerable<object> Script(TelbemexGameClass game)
             {
@@ -648,12 +648,12 @@ namespace Telbemex.Tests
             string strConsole = RunGame(game => Script(game), bTrial: false);
             Assert.DoesNotContain(Offer, strConsole);
             Assert.False(bScriptRanOut);
-            Assert.Null(Program.theGame.CurrentState);
+            Assert.Null(Program.theGame.CurrentState());
 
             IEnumerable<object> Script(TelbemexGameClass game)
             {
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
-                Assert.Equal(6, Field<UIButtonGroup>(game.CurrentState, "uiMenuButtons").arButtons.Length);
+                Assert.Equal(6, Field<UIButtonGroup>(game.CurrentState(), "uiMenuButtons").arButtons.Length);
                 foreach (object o in Choose(1, Keys.Up)) yield return o;
                 foreach (object o in GameRunner.Wait(120)) yield return o;
                 bScriptRanOut = true;

@@ -12,6 +12,17 @@ using Xunit;
 
 namespace Telbemex.Tests
 {
+    public static class GameStateOfTheGame
+    {
+        /// <summary>
+        /// The state the game runs now.
+        /// </summary>
+        public static GameState CurrentState(this TelbemexGameClass game)
+        {
+            return (GameState)typeof(TelbemexGameClass).GetField("currentState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+        }
+    }
+
     /// <summary>
     /// Runs the real game, with the controller stand-in, and steps a test script once a frame
     /// from inside the game loop. The script yields once for each frame it waits. It steps on
@@ -19,6 +30,7 @@ namespace Telbemex.Tests
     /// </summary>
     public class GameRunner : DrawableGameComponent
     {
+
         /// <summary>
         /// The keys MonoGame reads as held down; the game's platform sets the list up.
         /// </summary>
@@ -147,10 +159,10 @@ namespace Telbemex.Tests
         /// </summary>
         public static IEnumerable<object> StartToMenu(TelbemexGameClass game)
         {
-            foreach (object o in WaitUntil(() => game.CurrentState is GameStates.GameStateSplash, "the splash")) yield return o;
+            foreach (object o in WaitUntil(() => game.CurrentState() is GameStates.GameStateSplash, "the splash")) yield return o;
             foreach (object o in WaitUntil(() => game.GameInput.IsControllerConnected(), "the controller stand-in")) yield return o;
             foreach (object o in Press(Keys.Enter)) yield return o;
-            foreach (object o in WaitUntil(() => game.CurrentState is GameStates.GameStateMenu, "the menu")) yield return o;
+            foreach (object o in WaitUntil(() => game.CurrentState() is GameStates.GameStateMenu, "the menu")) yield return o;
             // The menu ignores input for half a second after it opens.
             foreach (object o in Wait(40)) yield return o;
         }
@@ -160,10 +172,10 @@ namespace Telbemex.Tests
         /// </summary>
         public static GameObjects.GameMap MapOf(TelbemexGameClass game)
         {
-            if (!(game.CurrentState is GameStates.GameStateGame))
+            if (!(game.CurrentState() is GameStates.GameStateGame))
                 return null;
             return (GameObjects.GameMap)typeof(GameStates.GameStateGame)
-                .GetField("m_theMap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.CurrentState);
+                .GetField("m_theMap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.CurrentState());
         }
 
         /// <summary>

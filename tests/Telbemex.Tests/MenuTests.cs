@@ -12,7 +12,7 @@ namespace Telbemex.Tests
         static bool MenuFlag(TelbemexGameClass game, string strField)
         {
             return (bool)typeof(GameStateMenu).GetField(strField, BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(game.CurrentState);
+                .GetValue(game.CurrentState());
         }
 
         [Fact]
@@ -45,10 +45,10 @@ namespace Telbemex.Tests
                 foreach (object o in GameRunner.Wait(12)) yield return o;
                 foreach (object o in GameRunner.Press(Keys.Down)) yield return o;
                 foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState is GameStateOptions, "the controls")) yield return o;
+                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateOptions, "the controls")) yield return o;
                 foreach (object o in GameRunner.Wait(40)) yield return o;
                 foreach (object o in GameRunner.Press(Keys.Escape)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState is GameStateMenu, "the menu again")) yield return o;
+                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateMenu, "the menu again")) yield return o;
             }
         }
 
@@ -73,7 +73,7 @@ namespace Telbemex.Tests
                 foreach (object o in GameRunner.Wait(40)) yield return o;
                 foreach (object o in GameRunner.Press(Keys.Escape)) yield return o;
                 Assert.False(MenuFlag(game, "bShowHighScore"));
-                Assert.IsType<GameStateMenu>(game.CurrentState);
+                Assert.IsType<GameStateMenu>(game.CurrentState());
             }
         }
 
@@ -96,7 +96,7 @@ namespace Telbemex.Tests
                 foreach (object o in GameRunner.Wait(40)) yield return o;
                 foreach (object o in GameRunner.Press(Keys.Escape)) yield return o;
                 Assert.False(MenuFlag(game, "bShowCredits"));
-                Assert.IsType<GameStateMenu>(game.CurrentState);
+                Assert.IsType<GameStateMenu>(game.CurrentState());
             }
         }
     }
