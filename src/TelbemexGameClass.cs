@@ -3,7 +3,6 @@ using Telbemex.Core;
 using Telbemex.GameStates;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Storage;
 
 namespace Telbemex
@@ -56,14 +55,16 @@ namespace Telbemex
 
             base.Initialize();
 
-            EnterState(new GameStateSplash(), null);
+            EnterState(new GameStateSplash());
         }
 
-        void EnterState(GameState newState, string strIncomingParams)
+        /// <summary>
+        /// Runs the given state from now on; its incoming params are set already.
+        /// </summary>
+        void EnterState(GameState newState)
         {
             currentState = newState;
             currentState.TheGame = this;
-            currentState.strIncomingParams = strIncomingParams;
             currentState.TransitionToNextState = GetNextState;
             currentState.Initialize();
         }
@@ -140,7 +141,7 @@ namespace Telbemex
                     GameState nextState = currentState.TransitionToNextState(currentState.TransitionParams);
                     if (nextState != null)
                     {
-                        EnterState(nextState, nextState.strIncomingParams);
+                        EnterState(nextState);
                     }
                     else
                     {
