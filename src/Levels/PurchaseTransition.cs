@@ -77,10 +77,10 @@ namespace Telbemex.Levels {
          public override void Draw(SpriteBatch spBatch, GameTime gameTime) {
              {
                  // Restarts the batch so the blue clear happens before this frame's drawing; Begin
-                 // is called with default settings.
+                 // blends straight alpha, as the content is built.
                  spBatch.End();
                  spBatch.GraphicsDevice.Clear(Color.Blue);
-                 spBatch.Begin();
+                 spBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
 
                  if (bWaitToVerify) {
