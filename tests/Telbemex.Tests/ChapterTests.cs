@@ -27,66 +27,15 @@ namespace Telbemex.Tests
         {
             if (!(game.CurrentState() is GameStateGame))
                 return null;
-            object select = typeof(GameStateGame).GetField("chpSelect", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(game.CurrentState());
+            ChapterSelectScreen select = GameRunner.Field<ChapterSelectScreen>(game.CurrentState(), "chpSelect");
             if (select == null)
                 return null;
-            return ((UIButtonGroup)typeof(ChapterSelectScreen).GetField("m_buttonGroup", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(select)).arButtons;
+            return GameRunner.Field<UIButtonGroup>(select, "m_buttonGroup").arButtons;
         }
 
         static bool[] Locked(TelbemexGameClass game)
         {
             return Array.ConvertAll(ChapterButtons(game), button => button.bDisabled);
-        }
-
-        /// <summary>
-        /// From the menu, with the given progress: Story Mode, then the chapter select.
-        /// </summary>
-        static IEnumerable<object> OpenChapterSelect(TelbemexGameClass game, int nLastChapterCompleted)
-        {
-            foreach (object o in GameRunner.StartToMenu(game)) yield return o;
-            game.highScores.highScoreData.LastChapterCompleted = nLastChapterCompleted;
-            foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
-            foreach (object o in GameRunner.WaitUntil(() => ChapterButtons(game) != null, "the chapter select")) yield return o;
-            // The chapter select ignores input for half a second after it opens.
-            foreach (object o in GameRunner.Wait(40)) yield return o;
-        }
-
-        /// <summary>
-        /// Moves down from chapter 1 to the given chapter's button and presses it.
-        /// </summary>
-        static IEnumerable<object> PressChapter(int nChapter)
-        {
-            for (int i = 1; i < nChapter; i++)
-            {
-                foreach (object o in GameRunner.Press(Keys.Down)) yield return o;
-                foreach (object o in GameRunner.Wait(12)) yield return o;
-            }
-            foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
-        }
-
-        /// <summary>
-        /// Starting past chapter 1 hands the hero ability points, so the level-up screen opens
-        /// over the chapter intro: puts them all into Weapons and presses Accept.
-        /// </summary>
-        static IEnumerable<object> SpendStartingPoints(TelbemexGameClass game)
-        {
-            GameMap map = GameRunner.MapOf(game);
-            foreach (object o in GameRunner.WaitUntil(() => map.m_lvlUpScreen != null, "the level-up screen")) yield return o;
-            foreach (object o in GameRunner.WaitUntil(() => !game.GameInput.DisableInput, "the level-up screen to take input")) yield return o;
-            int nPoints = map.m_mHero.m_ablities.nUnallocated;
-            Assert.True(nPoints > 0);
-            for (int i = 0; i < nPoints; i++)
-                foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
-            for (int i = 0; i < 5; i++)
-            {
-                foreach (object o in GameRunner.Press(Keys.Down)) yield return o;
-                foreach (object o in GameRunner.Wait(6)) yield return o;
-            }
-            foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
-            foreach (object o in GameRunner.WaitUntil(() => map.m_lvlUpScreen == null, "the level-up screen to close")) yield return o;
-            Assert.Equal(nPoints, map.m_mHero.m_ablities.nWeapon);
         }
 
         /// <summary>
@@ -142,12 +91,12 @@ namespace Telbemex.Tests
 
             IEnumerable<object> Script(TelbemexGameClass game)
             {
-                foreach (object o in OpenChapterSelect(game, 4)) yield return o;
-                foreach (object o in PressChapter(3)) yield return o;
+                foreach (object o in GameRunner.OpenChapterSelect(game, 4)) yield return o;
+                foreach (object o in GameRunner.Choose(2)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => GameRunner.MapOf(game) != null, "the game")) yield return o;
                 GameMap map = GameRunner.MapOf(game);
                 Assert.Equal(3, map.m_nCurrentChapter);
-                foreach (object o in SpendStartingPoints(game)) yield return o;
+                foreach (object o in GameRunner.SpendStartingPoints(game)) yield return o;
                 foreach (object o in GameRunner.SkipTo<Level11Logic>(game)) yield return o;
                 foreach (object o in GameRunner.ClearLevel(game)) yield return o;
                 foreach (object o in GameRunner.SkipTo<Level12Logic>(game)) yield return o;
@@ -173,15 +122,15 @@ namespace Telbemex.Tests
 
             IEnumerable<object> Script(TelbemexGameClass game)
             {
-                foreach (object o in OpenChapterSelect(game, 4)) yield return o;
-                foreach (object o in PressChapter(4)) yield return o;
+                foreach (object o in GameRunner.OpenChapterSelect(game, 4)) yield return o;
+                foreach (object o in GameRunner.Choose(3)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => GameRunner.MapOf(game) != null, "the game")) yield return o;
                 GameMap map = GameRunner.MapOf(game);
                 Assert.Equal(4, map.m_nCurrentChapter);
                 Song chapter4Song = game.Content.Load<Song>(GameConstants.Chapter4Music);
                 Assert.NotSame(chapter4Song, MediaPlayer.Queue.ActiveSong);
                 Assert.DoesNotContain(map.m_mHero.m_lstWeapons, weapon => weapon.m_atAmmoType == GameConstants.AMMO_TYPES.MachineGun);
-                foreach (object o in SpendStartingPoints(game)) yield return o;
+                foreach (object o in GameRunner.SpendStartingPoints(game)) yield return o;
 
                 foreach (object o in GameRunner.SkipTo<Level16Logic>(game)) yield return o;
                 Assert.Equal(GameConstants.AMMO_TYPES.MachineGun, map.m_mHero.m_wCurrentWeapon.m_atAmmoType);
@@ -209,11 +158,11 @@ namespace Telbemex.Tests
                     typeof(Level11Logic), typeof(Level12Logic), typeof(Level13Logic), typeof(Level14Logic), typeof(Level15Logic),
                     typeof(Level16Logic), typeof(Level17Logic), typeof(Level18Logic), typeof(Level19Logic), typeof(Level20Logic),
                 };
-                foreach (object o in OpenChapterSelect(game, 2)) yield return o;
-                foreach (object o in PressChapter(2)) yield return o;
+                foreach (object o in GameRunner.OpenChapterSelect(game, 2)) yield return o;
+                foreach (object o in GameRunner.Choose(1)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => GameRunner.MapOf(game) != null, "the game")) yield return o;
                 GameMap map = GameRunner.MapOf(game);
-                foreach (object o in SpendStartingPoints(game)) yield return o;
+                foreach (object o in GameRunner.SpendStartingPoints(game)) yield return o;
 
                 for (int i = 0; i < levels.Length; i++)
                 {
@@ -248,21 +197,16 @@ namespace Telbemex.Tests
 
             IEnumerable<object> Script(TelbemexGameClass game)
             {
-                foreach (object o in OpenChapterSelect(game, 3)) yield return o;
+                foreach (object o in GameRunner.OpenChapterSelect(game, 3)) yield return o;
                 Assert.Equal(new[] { false, false, false, true }, Locked(game));
 
-                foreach (object o in PressChapter(4)) yield return o;
+                foreach (object o in GameRunner.Choose(3)) yield return o;
                 foreach (object o in GameRunner.Wait(20)) yield return o;
                 Assert.NotNull(ChapterButtons(game));
                 Assert.Null(GameRunner.MapOf(game));
 
                 // Up from chapter 4 to chapter 1, which is always open.
-                for (int i = 0; i < 3; i++)
-                {
-                    foreach (object o in GameRunner.Press(Keys.Up)) yield return o;
-                    foreach (object o in GameRunner.Wait(12)) yield return o;
-                }
-                foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
+                foreach (object o in GameRunner.Choose(3, Keys.Up)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => GameRunner.MapOf(game) != null, "the game")) yield return o;
                 Assert.Equal(1, GameRunner.MapOf(game).m_nCurrentChapter);
                 Assert.Null(ChapterButtons(game));
@@ -278,10 +222,10 @@ namespace Telbemex.Tests
 
             IEnumerable<object> Script(TelbemexGameClass game)
             {
-                foreach (object o in OpenChapterSelect(game, 4)) yield return o;
+                foreach (object o in GameRunner.OpenChapterSelect(game, 4)) yield return o;
                 Assert.Equal(new[] { false, false, true, true }, Locked(game));
 
-                foreach (object o in PressChapter(3)) yield return o;
+                foreach (object o in GameRunner.Choose(2)) yield return o;
                 foreach (object o in GameRunner.Wait(20)) yield return o;
                 Assert.NotNull(ChapterButtons(game));
                 Assert.Null(GameRunner.MapOf(game));

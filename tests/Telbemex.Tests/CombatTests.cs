@@ -127,15 +127,8 @@ namespace Telbemex.Tests
 
             IEnumerable<object> Script(TelbemexGameClass game)
             {
-                foreach (object o in GameRunner.StartToMenu(game)) yield return o;
-                game.highScores.highScoreData.LastChapterCompleted = 3;
-                foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateGame, "the chapter select")) yield return o;
-                foreach (object o in GameRunner.Wait(40)) yield return o;
-                foreach (object o in GameRunner.Press(Keys.Down)) yield return o;
-                foreach (object o in GameRunner.Wait(12)) yield return o;
-                foreach (object o in GameRunner.Press(Keys.Down)) yield return o;
-                foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
+                foreach (object o in GameRunner.OpenChapterSelect(game, 3)) yield return o;
+                foreach (object o in GameRunner.Choose(2)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => GameRunner.MapOf(game) != null, "the chapter 3 map")) yield return o;
                 GameMap map = GameRunner.MapOf(game);
                 Assert.Equal(3, map.m_nCurrentChapter);

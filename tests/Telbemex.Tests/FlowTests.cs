@@ -33,11 +33,6 @@ namespace Telbemex.Tests
         /// </summary>
         static StringWriter s_console;
 
-        static T Field<T>(object obj, string strName)
-        {
-            return (T)obj.GetType().GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
-        }
-
         static void SetField(object obj, string strName, object value)
         {
             obj.GetType().GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(obj, value);
@@ -73,20 +68,6 @@ namespace Telbemex.Tests
             Directory.CreateDirectory(strFolder);
             using (FileStream stream = File.Create(Path.Combine(strFolder, "telbemex.sav")))
                 new XmlSerializer(typeof(HighScoreData)).Serialize(stream, list.highScoreData);
-        }
-
-        /// <summary>
-        /// Moves the selection of a menu n times (down, unless another key is given), slower than
-        /// the button group's 0.15 s step, then presses Space.
-        /// </summary>
-        static IEnumerable<object> Choose(int nDown, Keys key = Keys.Down)
-        {
-            for (int i = 0; i < nDown; i++)
-            {
-                foreach (object o in GameRunner.Press(key)) yield return o;
-                foreach (object o in GameRunner.Wait(12)) yield return o;
-            }
-            foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
         }
 
         /// <summary>
@@ -161,6 +142,7 @@ namespace Telbemex.Tests
             {
                 foreach (object o in StartLevelOne(game, true)) yield return o;
                 GameMap map = GameRunner.MapOf(game);
+                Assert.True(map.m_bShowHUD);
                 foreach (object o in Clear(game)) yield return o;
                 Assert.IsType<LevelTransitionPostMortem>(map.m_tmCurrent);
                 foreach (object o in GameRunner.SkipTo<Level2Logic>(game)) yield return o;
@@ -173,9 +155,9 @@ namespace Telbemex.Tests
                 Assert.True(purchase.PauseGame);
                 foreach (object o in WaitForInput(game)) yield return o;
                 Assert.DoesNotContain(Offer, s_console.ToString());
-                foreach (object o in Choose(0)) yield return o;
+                foreach (object o in GameRunner.Choose(0)) yield return o;
                 Assert.Contains(Offer, s_console.ToString());
-                Assert.True(Field<bool>(purchase, "bWaitToVerify"));
+                Assert.True(GameRunner.Field<bool>(purchase, "bWaitToVerify"));
                 Assert.Same(purchase, map.m_tmCurrent);
                 // PLEASE WAIT holds for 30 seconds; a second is enough here.
                 SetField(purchase, "fWaitTime", 1f);
@@ -211,18 +193,12 @@ namespace Telbemex.Tests
                 foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateGame, "the chapter select")) yield return o;
                 foreach (object o in GameRunner.Wait(40)) yield return o;
-                foreach (object o in Choose(1)) yield return o;
+                foreach (object o in GameRunner.Choose(1)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => GameRunner.MapOf(game) != null, "chapter 2")) yield return o;
                 GameMap map = GameRunner.MapOf(game);
                 Assert.Equal(2, map.m_nCurrentChapter);
-                // Starting at chapter 2 brings five points to spend first: all on Weapons, then
-                // Accept (up past Undo).
-                foreach (object o in GameRunner.WaitUntil(() => map.m_lvlUpScreen != null, "the level-up screen")) yield return o;
-                foreach (object o in WaitForInput(game)) yield return o;
-                for (int i = 0; i < 5; i++)
-                    foreach (object o in Choose(0)) yield return o;
-                foreach (object o in Choose(2, Keys.Up)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => map.m_lvlUpScreen == null, "the level-up screen to close", 10)) yield return o;
+                // Starting at chapter 2 brings five points to spend first.
+                foreach (object o in GameRunner.SpendStartingPoints(game)) yield return o;
                 Assert.Equal(5, map.m_mHero.m_ablities.nWeapon);
                 foreach (object o in GameRunner.SkipTo<Level6Logic>(game)) yield return o;
                 foreach (object o in Clear(game)) yield return o;
@@ -231,7 +207,7 @@ namespace Telbemex.Tests
 
                 PurchaseTransition purchase = Assert.IsType<PurchaseTransition>(map.m_tmCurrent);
                 foreach (object o in WaitForInput(game)) yield return o;
-                foreach (object o in Choose(1)) yield return o;
+                foreach (object o in GameRunner.Choose(1)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => map.m_tmCurrent != purchase, "the end of the offer", 10)) yield return o;
                 Assert.IsType<LevelTransitionPostMortem>(map.m_tmCurrent);
                 Assert.DoesNotContain(Offer, s_console.ToString());
@@ -241,7 +217,7 @@ namespace Telbemex.Tests
                 purchase = Assert.IsType<PurchaseTransition>(map.m_tmCurrent);
                 int nScore = map.m_mHero.m_nScore;
                 foreach (object o in WaitForInput(game)) yield return o;
-                foreach (object o in Choose(0)) yield return o;
+                foreach (object o in GameRunner.Choose(0)) yield return o;
                 Assert.Contains(Offer, s_console.ToString());
                 SetField(purchase, "fWaitTime", 0.5f);
                 foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateMenu, "the menu", 120)) yield return o;
@@ -284,26 +260,26 @@ namespace Telbemex.Tests
                 foreach (object o in WaitForInput(game)) yield return o;
 
                 // Weapons: the point is spent on the screen's copy, not yet on the hero.
-                foreach (object o in Choose(0)) yield return o;
-                GameObjects.Hero.AbilityAlloc copy = Field<GameObjects.Hero.AbilityAlloc>(screen, "abilities");
+                foreach (object o in GameRunner.Choose(0)) yield return o;
+                GameObjects.Hero.AbilityAlloc copy = GameRunner.Field<GameObjects.Hero.AbilityAlloc>(screen, "abilities");
                 Assert.Equal(1, copy.nWeapon);
                 Assert.Equal(0, copy.nUnallocated);
                 Assert.Equal(0, hero.m_ablities.nWeapon);
                 // No point left: a second press spends nothing.
                 foreach (object o in GameRunner.Wait(12)) yield return o;
-                foreach (object o in Choose(0)) yield return o;
-                Assert.Equal(1, Field<GameObjects.Hero.AbilityAlloc>(screen, "abilities").nWeapon);
+                foreach (object o in GameRunner.Choose(0)) yield return o;
+                Assert.Equal(1, GameRunner.Field<GameObjects.Hero.AbilityAlloc>(screen, "abilities").nWeapon);
 
                 // Undo (the last button, up from Weapons) gives the point back.
-                foreach (object o in Choose(1, Keys.Up)) yield return o;
-                copy = Field<GameObjects.Hero.AbilityAlloc>(screen, "abilities");
+                foreach (object o in GameRunner.Choose(1, Keys.Up)) yield return o;
+                copy = GameRunner.Field<GameObjects.Hero.AbilityAlloc>(screen, "abilities");
                 Assert.Equal(0, copy.nWeapon);
                 Assert.Equal(1, copy.nUnallocated);
 
                 // Speed (three down from Undo, wrapping), then Accept (three further down).
-                foreach (object o in Choose(3)) yield return o;
-                Assert.Equal(1, Field<GameObjects.Hero.AbilityAlloc>(screen, "abilities").nSpeed);
-                foreach (object o in Choose(3)) yield return o;
+                foreach (object o in GameRunner.Choose(3)) yield return o;
+                Assert.Equal(1, GameRunner.Field<GameObjects.Hero.AbilityAlloc>(screen, "abilities").nSpeed);
+                foreach (object o in GameRunner.Choose(3)) yield return o;
                 foreach (object o in GameRunner.Wait(2)) yield return o;
                 Assert.Null(map.m_lvlUpScreen);
                 Assert.False(LevelUpScreen.bCreated);
@@ -331,19 +307,19 @@ namespace Telbemex.Tests
                 LevelUpScreen first = map.m_lvlUpScreen;
                 foreach (object o in WaitForInput(game)) yield return o;
                 // Health, six times: the sixth is over the cap of 5.
-                foreach (object o in Choose(3)) yield return o;
+                foreach (object o in GameRunner.Choose(3)) yield return o;
                 for (int i = 0; i < 5; i++)
-                    foreach (object o in Choose(0)) yield return o;
-                GameObjects.Hero.AbilityAlloc copy = Field<GameObjects.Hero.AbilityAlloc>(first, "abilities");
+                    foreach (object o in GameRunner.Choose(0)) yield return o;
+                GameObjects.Hero.AbilityAlloc copy = GameRunner.Field<GameObjects.Hero.AbilityAlloc>(first, "abilities");
                 Assert.Equal(5, copy.nHealth);
                 Assert.Equal(2, copy.nUnallocated);
 
                 // Accept, two down from Health.
-                foreach (object o in Choose(2)) yield return o;
+                foreach (object o in GameRunner.Choose(2)) yield return o;
                 Assert.Equal(5, hero.m_ablities.nHealth);
                 Assert.Equal(GameConstants.NormezaDefaultHealth + 5 * 25, hero.m_nMaxHealth);
                 foreach (object o in GameRunner.WaitUntil(() => map.m_lvlUpScreen != null && map.m_lvlUpScreen != first, "the screen again", 10)) yield return o;
-                Assert.Equal(2, Field<GameObjects.Hero.AbilityAlloc>(map.m_lvlUpScreen, "abilities").nUnallocated);
+                Assert.Equal(2, GameRunner.Field<GameObjects.Hero.AbilityAlloc>(map.m_lvlUpScreen, "abilities").nUnallocated);
             }
         }
 
@@ -424,14 +400,14 @@ namespace Telbemex.Tests
                 GameLevelLogic level = (GameLevelLogic)map.m_tmCurrent;
 
                 foreach (object o in GameRunner.Press(Keys.Escape)) yield return o;
-                MessageBox box = Field<MessageBox>(state, "mBox");
-                Assert.Equal("Exit now?", Field<string>(box, "m_strMessage"));
+                MessageBox box = GameRunner.Field<MessageBox>(state, "mBox");
+                Assert.Equal("Exit now?", GameRunner.Field<string>(box, "m_strMessage"));
                 float fTime = level.m_fLevelRunningTime;
                 foreach (object o in WaitForInput(game)) yield return o;
                 Assert.Equal(fTime, level.m_fLevelRunningTime);
                 // No is chosen to begin with.
-                foreach (object o in Choose(0)) yield return o;
-                Assert.Null(Field<MessageBox>(state, "mBox"));
+                foreach (object o in GameRunner.Choose(0)) yield return o;
+                Assert.Null(GameRunner.Field<MessageBox>(state, "mBox"));
                 Assert.Same(state, game.CurrentState());
                 foreach (object o in GameRunner.Wait(10)) yield return o;
                 Assert.True(level.m_fLevelRunningTime > fTime);
@@ -439,7 +415,7 @@ namespace Telbemex.Tests
                 map.m_mHero.m_nScore = 4200;
                 foreach (object o in GameRunner.Press(Keys.Escape)) yield return o;
                 foreach (object o in WaitForInput(game)) yield return o;
-                foreach (object o in Choose(1, Keys.Up)) yield return o;
+                foreach (object o in GameRunner.Choose(1, Keys.Up)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateMenu, "the menu", 10)) yield return o;
                 HighScoreData data = game.highScores.highScoreData;
                 Assert.Equal(new[] { 5000, 4500, 4200, 4000 }, data.nScores.Take(4));
@@ -449,8 +425,8 @@ namespace Telbemex.Tests
             IEnumerable<object> NextRun(TelbemexGameClass game)
             {
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
-                foreach (object o in Choose(3)) yield return o;
-                Assert.True(Field<bool>(game.CurrentState(), "bShowHighScore"));
+                foreach (object o in GameRunner.Choose(3)) yield return o;
+                Assert.True(GameRunner.Field<bool>(game.CurrentState(), "bShowHighScore"));
                 HighScoreData data = game.highScores.highScoreData;
                 Assert.Equal(System.Environment.UserName, data.strNames[2]);
                 Assert.Equal(new[] { 5000, 4500, 4200, 4000, 100 }, data.nScores.Take(5));
@@ -480,9 +456,8 @@ namespace Telbemex.Tests
 
                 KillHero(map);
                 foreach (object o in GameRunner.WaitUntil(() => map.m_gameOverScreen != null, "the game-over screen", 300)) yield return o;
-                GameState state = game.CurrentState();
                 foreach (object o in WaitForInput(game)) yield return o;
-                foreach (object o in Choose(0)) yield return o;
+                foreach (object o in GameRunner.Choose(0)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateMenu, "the menu", 10)) yield return o;
             }
         }
@@ -503,11 +478,11 @@ namespace Telbemex.Tests
                 KillHero(map);
                 foreach (object o in GameRunner.WaitUntil(() => map.m_gameOverScreen != null, "the game-over screen", 300)) yield return o;
                 foreach (object o in WaitForInput(game)) yield return o;
-                foreach (object o in Choose(1)) yield return o;
+                foreach (object o in GameRunner.Choose(1)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() != state, "the next state", 10)) yield return o;
                 GameStateGame next = Assert.IsType<GameStateGame>(game.CurrentState());
                 Assert.Equal(GameConstants.BackToChapterSelectTag, next.strIncomingParams);
-                Assert.NotNull(Field<ChapterSelectScreen>(next, "chpSelect"));
+                Assert.NotNull(GameRunner.Field<ChapterSelectScreen>(next, "chpSelect"));
                 Assert.Null(GameRunner.MapOf(game));
             }
         }
@@ -523,7 +498,7 @@ namespace Telbemex.Tests
             {
                 LevelUpScreen.bCreated = false;
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
-                foreach (object o in Choose(1)) yield return o;
+                foreach (object o in GameRunner.Choose(1)) yield return o;
                 foreach (object o in GameRunner.SkipTo<SurvivalModeLogic>(game)) yield return o;
                 GameMap map = GameRunner.MapOf(game);
                 TelbemexCharacter hero = map.m_mHero;
@@ -560,7 +535,7 @@ namespace Telbemex.Tests
                     Assert.True(i < 300, "the end of the run");
                     foreach (object o in KeepPointsUnspent(map, 1)) yield return o;
                 }
-                Assert.NotNull(Field<LevelTransitionPostMortem>(map.m_gameOverScreen, "pmScreen"));
+                Assert.NotNull(GameRunner.Field<LevelTransitionPostMortem>(map.m_gameOverScreen, "pmScreen"));
                 for (int i = 0; !(game.CurrentState() is GameStateMenu); i++)
                 {
                     Assert.True(i < 600, "the menu after the post-mortem");
@@ -583,9 +558,9 @@ namespace Telbemex.Tests
             {
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
                 GameState menu = game.CurrentState();
-                foreach (object o in Choose(1)) yield return o;
+                foreach (object o in GameRunner.Choose(1)) yield return o;
                 foreach (object o in GameRunner.Wait(20)) yield return o;
-                UIButton current = Field<UIButtonGroup>(menu, "uiMenuButtons").UiButtonCurrent;
+                UIButton current = GameRunner.Field<UIButtonGroup>(menu, "uiMenuButtons").UiButtonCurrent;
                 Assert.Equal("Survival", current.ButtonText);
                 Assert.True(current.bDisabled);
                 Assert.Same(menu, game.CurrentState());
@@ -605,16 +580,16 @@ namespace Telbemex.Tests
             {
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
                 GameState menu = game.CurrentState();
-                UIButton[] buttons = Field<UIButtonGroup>(menu, "uiMenuButtons").arButtons;
+                UIButton[] buttons = GameRunner.Field<UIButtonGroup>(menu, "uiMenuButtons").arButtons;
                 Assert.Equal(7, buttons.Length);
                 Assert.Equal("BUY NOW", buttons[6].ButtonText);
                 // Up from Story Mode wraps round to the last button.
-                foreach (object o in Choose(1, Keys.Up)) yield return o;
+                foreach (object o in GameRunner.Choose(1, Keys.Up)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() != menu, "the next state", 10)) yield return o;
                 Assert.IsType<GameStateMenu>(game.CurrentState());
                 Assert.Contains(Offer, s_console.ToString());
                 Assert.True(game.IsDemo());
-                Assert.Equal("BUY NOW", Field<UIButtonGroup>(game.CurrentState(), "uiMenuButtons").arButtons.Last().ButtonText);
+                Assert.Equal("BUY NOW", GameRunner.Field<UIButtonGroup>(game.CurrentState(), "uiMenuButtons").arButtons.Last().ButtonText);
                 Assert.False(game.bExitToTheMenu);
             }
         }
@@ -633,7 +608,7 @@ namespace Telbemex.Tests
             IEnumerable<object> Script(TelbemexGameClass game)
             {
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
-                foreach (object o in Choose(2, Keys.Up)) yield return o;
+                foreach (object o in GameRunner.Choose(2, Keys.Up)) yield return o;
                 foreach (object o in GameRunner.Wait(120)) yield return o;
                 bScriptRanOut = true;
             }
@@ -653,8 +628,8 @@ namespace Telbemex.Tests
             IEnumerable<object> Script(TelbemexGameClass game)
             {
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
-                Assert.Equal(6, Field<UIButtonGroup>(game.CurrentState(), "uiMenuButtons").arButtons.Length);
-                foreach (object o in Choose(1, Keys.Up)) yield return o;
+                Assert.Equal(6, GameRunner.Field<UIButtonGroup>(game.CurrentState(), "uiMenuButtons").arButtons.Length);
+                foreach (object o in GameRunner.Choose(1, Keys.Up)) yield return o;
                 foreach (object o in GameRunner.Wait(120)) yield return o;
                 bScriptRanOut = true;
             }

@@ -58,6 +58,14 @@ namespace Telbemex.Tests
         }
 
         /// <summary>
+        /// A private field of the object, by name.
+        /// </summary>
+        public static T Field<T>(object obj, string strName)
+        {
+            return (T)obj.GetType().GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
+        }
+
+        /// <summary>
         /// A fresh save folder, so a test starts with nothing saved unless it writes there first.
         /// </summary>
         public static string NewSaveFolder()
@@ -165,6 +173,56 @@ namespace Telbemex.Tests
             foreach (object o in WaitUntil(() => game.CurrentState() is GameStates.GameStateMenu, "the menu")) yield return o;
             // The menu ignores input for half a second after it opens.
             foreach (object o in Wait(40)) yield return o;
+        }
+
+        /// <summary>
+        /// Moves the selection of a menu n times (down, unless another key is given), slower than
+        /// the button group's 0.15 s step, then presses Space.
+        /// </summary>
+        public static IEnumerable<object> Choose(int nDown, Keys key = Keys.Down)
+        {
+            for (int i = 0; i < nDown; i++)
+            {
+                foreach (object o in Press(key)) yield return o;
+                foreach (object o in Wait(12)) yield return o;
+            }
+            foreach (object o in Press(Keys.Space)) yield return o;
+        }
+
+        /// <summary>
+        /// From the menu, with the given progress: Story Mode, then the chapter select.
+        /// </summary>
+        public static IEnumerable<object> OpenChapterSelect(TelbemexGameClass game, int nLastChapterCompleted)
+        {
+            foreach (object o in StartToMenu(game)) yield return o;
+            game.highScores.highScoreData.LastChapterCompleted = nLastChapterCompleted;
+            foreach (object o in Press(Keys.Space)) yield return o;
+            foreach (object o in WaitUntil(() => game.CurrentState() is GameStates.GameStateGame, "the chapter select")) yield return o;
+            // The chapter select ignores input for half a second after it opens.
+            foreach (object o in Wait(40)) yield return o;
+        }
+
+        /// <summary>
+        /// Starting past chapter 1 hands the hero ability points, so the level-up screen opens
+        /// over the chapter intro: puts them all into Weapons and presses Accept.
+        /// </summary>
+        public static IEnumerable<object> SpendStartingPoints(TelbemexGameClass game)
+        {
+            GameObjects.GameMap map = MapOf(game);
+            foreach (object o in WaitUntil(() => map.m_lvlUpScreen != null, "the level-up screen")) yield return o;
+            foreach (object o in WaitUntil(() => !game.GameInput.DisableInput, "the level-up screen to take input")) yield return o;
+            int nPoints = map.m_mHero.m_ablities.nUnallocated;
+            Assert.True(nPoints > 0);
+            for (int i = 0; i < nPoints; i++)
+                foreach (object o in Press(Keys.Space)) yield return o;
+            for (int i = 0; i < 5; i++)
+            {
+                foreach (object o in Press(Keys.Down)) yield return o;
+                foreach (object o in Wait(6)) yield return o;
+            }
+            foreach (object o in Press(Keys.Space)) yield return o;
+            foreach (object o in WaitUntil(() => map.m_lvlUpScreen == null, "the level-up screen to close")) yield return o;
+            Assert.Equal(nPoints, map.m_mHero.m_ablities.nWeapon);
         }
 
         /// <summary>

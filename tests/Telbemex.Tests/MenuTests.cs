@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Telbemex.GameStates;
@@ -9,12 +8,6 @@ namespace Telbemex.Tests
 {
     public class MenuTests
     {
-        static bool MenuFlag(TelbemexGameClass game, string strField)
-        {
-            return (bool)typeof(GameStateMenu).GetField(strField, BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(game.CurrentState());
-        }
-
         [Fact]
         public void ASignsInPicksTheDeviceAndOpensTheMenu()
         {
@@ -41,10 +34,7 @@ namespace Telbemex.Tests
             IEnumerable<object> Script(TelbemexGameClass game)
             {
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
-                foreach (object o in GameRunner.Press(Keys.Down)) yield return o;
-                foreach (object o in GameRunner.Wait(12)) yield return o;
-                foreach (object o in GameRunner.Press(Keys.Down)) yield return o;
-                foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
+                foreach (object o in GameRunner.Choose(2)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateOptions, "the controls")) yield return o;
                 foreach (object o in GameRunner.Wait(40)) yield return o;
                 foreach (object o in GameRunner.Press(Keys.Escape)) yield return o;
@@ -61,18 +51,13 @@ namespace Telbemex.Tests
             IEnumerable<object> Script(TelbemexGameClass game)
             {
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
-                for (int i = 0; i < 3; i++)
-                {
-                    foreach (object o in GameRunner.Press(Keys.Down)) yield return o;
-                    foreach (object o in GameRunner.Wait(12)) yield return o;
-                }
-                foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
-                Assert.True(MenuFlag(game, "bShowHighScore"));
+                foreach (object o in GameRunner.Choose(3)) yield return o;
+                Assert.True(GameRunner.Field<bool>(game.CurrentState(), "bShowHighScore"));
                 Assert.Equal("Zeph", game.highScores.highScoreData.strNames[0]);
                 Assert.Equal(10, game.highScores.highScoreData.nScores.Length);
                 foreach (object o in GameRunner.Wait(40)) yield return o;
                 foreach (object o in GameRunner.Press(Keys.Escape)) yield return o;
-                Assert.False(MenuFlag(game, "bShowHighScore"));
+                Assert.False(GameRunner.Field<bool>(game.CurrentState(), "bShowHighScore"));
                 Assert.IsType<GameStateMenu>(game.CurrentState());
             }
         }
@@ -86,16 +71,11 @@ namespace Telbemex.Tests
             IEnumerable<object> Script(TelbemexGameClass game)
             {
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
-                foreach (object o in GameRunner.Press(Keys.Up)) yield return o;
-                foreach (object o in GameRunner.Wait(12)) yield return o;
-                foreach (object o in GameRunner.Press(Keys.Up)) yield return o;
-                foreach (object o in GameRunner.Wait(12)) yield return o;
-                foreach (object o in GameRunner.Press(Keys.Up)) yield return o;
-                foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
-                Assert.True(MenuFlag(game, "bShowCredits"));
+                foreach (object o in GameRunner.Choose(3, Keys.Up)) yield return o;
+                Assert.True(GameRunner.Field<bool>(game.CurrentState(), "bShowCredits"));
                 foreach (object o in GameRunner.Wait(40)) yield return o;
                 foreach (object o in GameRunner.Press(Keys.Escape)) yield return o;
-                Assert.False(MenuFlag(game, "bShowCredits"));
+                Assert.False(GameRunner.Field<bool>(game.CurrentState(), "bShowCredits"));
                 Assert.IsType<GameStateMenu>(game.CurrentState());
             }
         }
