@@ -81,12 +81,10 @@ namespace Telbemex.Tests
         }
 
         /// <summary>
-        /// From the menu into chapter 1, level 1; a later game must not find an old level-up screen
-        /// flagged open.
+        /// From the menu into chapter 1, level 1.
         /// </summary>
         static IEnumerable<object> StartLevelOne(TelbemexGameClass game, bool bGift = false)
         {
-            LevelUpScreen.bCreated = false;
             foreach (object o in GameRunner.StartToMenu(game)) yield return o;
             foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
             foreach (object o in GameRunner.WaitUntil(() => GameRunner.MapOf(game) != null, "the game")) yield return o;
@@ -188,7 +186,6 @@ namespace Telbemex.Tests
 
             IEnumerable<object> Script(TelbemexGameClass game)
             {
-                LevelUpScreen.bCreated = false;
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
                 foreach (object o in GameRunner.Press(Keys.Space)) yield return o;
                 foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateGame, "the chapter select")) yield return o;
@@ -496,7 +493,6 @@ namespace Telbemex.Tests
 
             IEnumerable<object> Script(TelbemexGameClass game)
             {
-                LevelUpScreen.bCreated = false;
                 foreach (object o in GameRunner.StartToMenu(game)) yield return o;
                 foreach (object o in GameRunner.Choose(1)) yield return o;
                 foreach (object o in GameRunner.SkipTo<SurvivalModeLogic>(game)) yield return o;

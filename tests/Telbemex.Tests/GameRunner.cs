@@ -80,27 +80,30 @@ namespace Telbemex.Tests
         {
             Environment.SetEnvironmentVariable("TELBEMEX_VIRTUAL_PAD", "1");
             Guide.IsTrialMode = bTrial;
+            // The level-up screen's flag is static: each game here starts as in a new process,
+            // with no screen open.
+            UIElements.LevelUp.LevelUpScreen.bCreated = false;
             // A game is never disposed here: MonoGame cannot start another one in the same
-            // process after that. Only its controller stand-in is let go.
+            // process after that. Only its controller stand-in is let go, even if the game threw.
+            TelbemexGameClass game = new TelbemexGameClass();
             try
             {
-                TelbemexGameClass game = new TelbemexGameClass();
                 Program.theGame = game;
                 s_games.Add(game);
                 game.InactiveSleepTime = TimeSpan.Zero;
                 GameRunner runner = new GameRunner(game, script);
                 game.Components.Add(runner);
                 game.Run();
-                foreach (IGameComponent component in game.Components)
-                {
-                    if (component is VirtualGamePad)
-                        ((VirtualGamePad)component).Dispose();
-                }
                 if (runner.m_failure != null)
                     ExceptionDispatchInfo.Capture(runner.m_failure).Throw();
             }
             finally
             {
+                foreach (IGameComponent component in game.Components)
+                {
+                    if (component is VirtualGamePad)
+                        ((VirtualGamePad)component).Dispose();
+                }
                 Guide.IsTrialMode = true;
                 s_keysDown?.Clear();
             }
