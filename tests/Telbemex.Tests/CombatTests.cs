@@ -12,7 +12,6 @@ using Telbemex.Levels;
 using Telbemex.Levels.Chapter1;
 using Telbemex.Levels.Chapter3;
 using Telbemex.Rendering;
-using Telbemex.UIElements.LevelUp;
 using Xunit;
 
 namespace Telbemex.Tests
@@ -134,12 +133,7 @@ namespace Telbemex.Tests
                 Assert.Equal(3, map.m_nCurrentChapter);
                 TelbemexCharacter hero = map.m_mHero;
                 // The points chapter 3 hands over would open the level-up screen and stop the play.
-                hero.m_ablities.nUnallocated = 0;
-                if (map.m_lvlUpScreen != null)
-                {
-                    map.m_lvlUpScreen = null;
-                    LevelUpScreen.bCreated = false;
-                }
+                GameRunner.DropPoints(map);
                 foreach (object o in GameRunner.SkipTo<Level11Logic>(game)) yield return o;
                 foreach (object o in GameRunner.ClearLevel(game)) yield return o;
                 foreach (object o in GameRunner.SkipTo<Level12Logic>(game)) yield return o;

@@ -101,7 +101,7 @@ namespace Telbemex.Tests
         {
             for (int i = 0; i < nFrames; i++)
             {
-                map.m_mHero.m_ablities.nUnallocated = 0;
+                GameRunner.DropPoints(map);
                 yield return null;
             }
         }

@@ -287,10 +287,25 @@ namespace Telbemex.Tests
                 if (i >= nMaxFrames)
                     throw new Xunit.Sdk.XunitException("Timed out clearing " + level.GetType().Name);
                 map.m_mHero.MakeImmune(10);
-                if (map.m_lvlUpScreen == null && i % 10 == 0)
+                if (i % 10 == 0)
                     KillAllEnemies(map);
-                map.m_mHero.m_ablities.nUnallocated = 0;
+                DropPoints(map);
                 yield return null;
+            }
+        }
+
+        /// <summary>
+        /// Takes the hero's unspent ability points away, and the level-up screen with them if it
+        /// is open already: with no points the map would never close it. When the game catches
+        /// up with two updates in one frame, a point can open the screen before a test drops it.
+        /// </summary>
+        public static void DropPoints(GameObjects.GameMap map)
+        {
+            map.m_mHero.m_ablities.nUnallocated = 0;
+            if (map.m_lvlUpScreen != null)
+            {
+                map.m_lvlUpScreen = null;
+                UIElements.LevelUp.LevelUpScreen.bCreated = false;
             }
         }
     }
