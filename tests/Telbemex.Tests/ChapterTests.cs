@@ -91,9 +91,7 @@ namespace Telbemex.Tests
 
             IEnumerable<object> Script(TelbemexGameClass game)
             {
-                foreach (object o in GameRunner.OpenChapterSelect(game, 4)) yield return o;
-                foreach (object o in GameRunner.Choose(2)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => GameRunner.MapOf(game) != null, "the game")) yield return o;
+                foreach (object o in GameRunner.StartChapter(game, 4, 3)) yield return o;
                 GameMap map = GameRunner.MapOf(game);
                 Assert.Equal(3, map.m_nCurrentChapter);
                 foreach (object o in GameRunner.SpendStartingPoints(game)) yield return o;
@@ -122,9 +120,7 @@ namespace Telbemex.Tests
 
             IEnumerable<object> Script(TelbemexGameClass game)
             {
-                foreach (object o in GameRunner.OpenChapterSelect(game, 4)) yield return o;
-                foreach (object o in GameRunner.Choose(3)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => GameRunner.MapOf(game) != null, "the game")) yield return o;
+                foreach (object o in GameRunner.StartChapter(game, 4, 4)) yield return o;
                 GameMap map = GameRunner.MapOf(game);
                 Assert.Equal(4, map.m_nCurrentChapter);
                 Song chapter4Song = game.Content.Load<Song>(GameConstants.Chapter4Music);
@@ -158,9 +154,7 @@ namespace Telbemex.Tests
                     typeof(Level11Logic), typeof(Level12Logic), typeof(Level13Logic), typeof(Level14Logic), typeof(Level15Logic),
                     typeof(Level16Logic), typeof(Level17Logic), typeof(Level18Logic), typeof(Level19Logic), typeof(Level20Logic),
                 };
-                foreach (object o in GameRunner.OpenChapterSelect(game, 2)) yield return o;
-                foreach (object o in GameRunner.Choose(1)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => GameRunner.MapOf(game) != null, "the game")) yield return o;
+                foreach (object o in GameRunner.StartChapter(game, 2, 2)) yield return o;
                 GameMap map = GameRunner.MapOf(game);
                 foreach (object o in GameRunner.SpendStartingPoints(game)) yield return o;
 

@@ -47,6 +47,15 @@ namespace Telbemex.Tests
             return j5;
         }
 
+        /// <summary>
+        /// The rocket launcher, as level 2 hands it over.
+        /// </summary>
+        static void GiveRocketLauncher(TelbemexCharacter hero)
+        {
+            hero.AddWeapon(new Weapon(0.4f, GameConstants.AMMO_TYPES.Rocket, hero.m_nTeam, hero,
+                new GameSprite(GameConstants.RocketLauncherIcon)), true);
+        }
+
         static T Find<T>(GameMap map) where T : GameObject
         {
             return map.m_lstGameObjects.Where(gObj => gObj.GetType() == typeof(T)).Cast<T>().FirstOrDefault();
@@ -98,9 +107,7 @@ namespace Telbemex.Tests
                 foreach (object o in ToEmptyLevelOne(game)) yield return o;
                 GameMap map = GameRunner.MapOf(game);
                 TelbemexCharacter hero = map.m_mHero;
-                // As level 2 hands it over.
-                hero.AddWeapon(new Weapon(0.4f, GameConstants.AMMO_TYPES.Rocket, hero.m_nTeam, hero,
-                    new GameSprite(GameConstants.RocketLauncherIcon)), true);
+                GiveRocketLauncher(hero);
                 Johnny5 j5 = AddJohnny5(map, new Vector2(70, 0));
                 foreach (object o in GameRunner.WaitUntil(() => !j5.m_bSpawning, "the Johnny5 to spawn")) yield return o;
 
@@ -126,9 +133,7 @@ namespace Telbemex.Tests
 
             IEnumerable<object> Script(TelbemexGameClass game)
             {
-                foreach (object o in GameRunner.OpenChapterSelect(game, 3)) yield return o;
-                foreach (object o in GameRunner.Choose(2)) yield return o;
-                foreach (object o in GameRunner.WaitUntil(() => GameRunner.MapOf(game) != null, "the chapter 3 map")) yield return o;
+                foreach (object o in GameRunner.StartChapter(game, 3, 3)) yield return o;
                 GameMap map = GameRunner.MapOf(game);
                 Assert.Equal(3, map.m_nCurrentChapter);
                 TelbemexCharacter hero = map.m_mHero;
@@ -204,8 +209,7 @@ namespace Telbemex.Tests
                 foreach (object o in ToEmptyLevelOne(game)) yield return o;
                 GameMap map = GameRunner.MapOf(game);
                 TelbemexCharacter hero = map.m_mHero;
-                hero.AddWeapon(new Weapon(0.4f, GameConstants.AMMO_TYPES.Rocket, hero.m_nTeam, hero,
-                    new GameSprite(GameConstants.RocketLauncherIcon)), true);
+                GiveRocketLauncher(hero);
                 hero.AddItem(new GameItem(GameConstants.ITEM_TYPES.LandMines, GameConstants.LandMineIcon, 5), true);
                 hero.AddItem(new GameItem(GameConstants.ITEM_TYPES.AcidSpill, GameConstants.AcidBottleIcon, 5), true);
                 Assert.Equal(GameConstants.AMMO_TYPES.Rocket, hero.m_wCurrentWeapon.m_atAmmoType);

@@ -206,6 +206,16 @@ namespace Telbemex.Tests
         }
 
         /// <summary>
+        /// From the menu, with the given progress, through the chapter select into chapter nChapter.
+        /// </summary>
+        public static IEnumerable<object> StartChapter(TelbemexGameClass game, int nLastChapterCompleted, int nChapter)
+        {
+            foreach (object o in OpenChapterSelect(game, nLastChapterCompleted)) yield return o;
+            foreach (object o in Choose(nChapter - 1)) yield return o;
+            foreach (object o in WaitUntil(() => MapOf(game) != null, "the chapter " + nChapter + " map")) yield return o;
+        }
+
+        /// <summary>
         /// Starting past chapter 1 hands the hero ability points, so the level-up screen opens
         /// over the chapter intro: puts them all into Weapons and presses Accept.
         /// </summary>
