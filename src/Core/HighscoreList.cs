@@ -58,27 +58,32 @@ namespace Telbemex.Core
             FileStream stream =
                 File.Open(filename, FileMode.OpenOrCreate);
 
-            // A freshly created empty file is not passed to the serializer, which would fail on
-            // zero bytes.
-            if(stream.Length > 0)
+            try
             {
-                // Read the saved data
-                XmlSerializer serializer = new XmlSerializer(typeof(HighScoreData));
-                highScoreData = (HighScoreData)serializer.Deserialize(stream);
-            }
+                // A freshly created empty file is not passed to the serializer, which would fail
+                // on zero bytes.
+                if(stream.Length > 0)
+                {
+                    // Read the saved data
+                    XmlSerializer serializer = new XmlSerializer(typeof(HighScoreData));
+                    highScoreData = (HighScoreData)serializer.Deserialize(stream);
+                }
 
-            // Missing or empty names fall back to the default table so drawing and insertion
-            // always have ten entries.
-            if (highScoreData.strNames == null || highScoreData.strNames.Length == 0)
+                // Missing or empty names fall back to the default table so drawing and insertion
+                // always have ten entries.
+                if (highScoreData.strNames == null || highScoreData.strNames.Length == 0)
+                {
+                    CreateDefaults();
+                }
+            }
+            finally
             {
-                CreateDefaults();
+                // Close the file, even when the save cannot be read
+                stream.Close();
+
+                // Dispose the container, to commit changes
+                container.Dispose();
             }
-
-            // Close the file
-            stream.Close();
-
-            // Dispose the container, to commit changes
-            container.Dispose();
         }
 
         public void Update()

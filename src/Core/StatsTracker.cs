@@ -71,12 +71,17 @@ namespace Telbemex.Core
                 // remaining.
                 nTotalLevelsRemaining = 20 - nLevelsCompleted;
                 m_nScoreThisLevel = 0;
+                nLivesLostThisLevel = 0;
+            }
+            else
+            {
+                // Only a reset after a death counts as a life lost.
+                nLivesLostThisLevel++; nLivesLostTotal++;
             }
             nShotsFiredThisLevel = 0;
             nHitsThisLevel = 0;
+            nKillsThisLevel = 0;
             nCombosThisLevel = 0;
-            // Every reset counts as a life lost, even when advancing to the next level.
-            nLivesLostThisLevel++; nLivesLostTotal++;
         }
 
         public int GetHitPercentageThisLevel()

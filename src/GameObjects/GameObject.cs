@@ -492,9 +492,8 @@ namespace Telbemex.GameObjects
         {
             AddHealth( nDamageAmt );
 
-            // Here death needs health below zero, while HandleCollision treats exactly zero as
-            // death too.
-            if( m_nHealth < 0 && m_bDying == false && m_bDead == false )
+            // As in HandleCollision, exactly zero health is death too.
+            if( m_nHealth <= 0 && m_bDying == false && m_bDead == false )
             {
                 m_bDying = true;
                 gDmgr.NotifyOfEvent( GameConstants.ENTITY_EVENT.KILLED_ENTITY, this );

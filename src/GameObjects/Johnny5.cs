@@ -125,11 +125,13 @@ namespace Telbemex.GameObjects
                 m_fZoomTime -= (float)gameTime.ElapsedGameTime.TotalSeconds;
                 // During the first second of the dash it stands still, then moves at three times
                 // its speed before the dash for the last second. The cap below can still limit
-                // this.
-                if (m_fZoomTime < 1)
+                // this. Once the dash is over, the speed from before it comes back.
+                if (m_fZoomTime <= 0)
                 {
-                    // m_fSpeed is never set back to m_fPreviousSpeed after the dash, so once the
-                    // cap applies, the capped speed is what remains.
+                    m_fSpeed = m_fPreviousSpeed;
+                }
+                else if (m_fZoomTime < 1)
+                {
                     m_fSpeed = m_fPreviousSpeed * 3;
                 }
                 else

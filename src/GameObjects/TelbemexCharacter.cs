@@ -46,6 +46,7 @@ namespace Telbemex.GameObjects
         public float m_fHealOverTimeEffect;
         public int m_nHealOverTimeAmount;
         public float m_fRunSpeed;
+        public float m_fWalkSpeed;
         public int m_nEnergyUsedByRunning;
 
         //Sounds
@@ -62,7 +63,7 @@ namespace Telbemex.GameObjects
             aniInfo[1].Initialize(new Rectangle(0, 32, 160, 32), 32, 32, 0.2f);
             aniInfo[2].Initialize(new Rectangle(0, 64, 160, 32), 32, 32, 0.2f);
             aniInfo[3].Initialize(new Rectangle(0, 96, 160, 32), 32, 32, 0.2f);
-            aniInfo[4].Initialize(new Rectangle(0, 129, 160, 32), 32, 32, 2, true);
+            aniInfo[4].Initialize(new Rectangle(0, 128, 160, 32), 32, 32, 2, true);
 
             m_GameSpriteAnimated = new GameSpriteAnimated();
             m_GameSpriteAnimated.Initialize(GameConstants.HeroSpriteLBSheet, aniInfo, true, true);
@@ -75,6 +76,7 @@ namespace Telbemex.GameObjects
             m_upperBody.Initialize(GameConstants.HeroSpriteUBSheet, aniInfoUpper, true, true);
 
             m_fSpeed = GameConstants.NormezaDefaultSpeed;
+            m_fWalkSpeed = m_fSpeed;
             m_bMoving = false;
             m_nTeam = 1;
 
@@ -175,6 +177,7 @@ namespace Telbemex.GameObjects
                 m_fRunSpeed += 0.1f;
                 m_fSpeed += 0.05f;
             }
+            m_fWalkSpeed = m_fSpeed;
 
             //Health
             m_nMaxHealth = GameConstants.NormezaDefaultHealth;
@@ -393,16 +396,21 @@ namespace Telbemex.GameObjects
                         if (gInput.IsRunKeyPressed() == true)
                         {
                             // Running costs energy every frame the key is held and enough energy
-                            // remains. Releasing the key restores the default walk speed.
+                            // remains. Without the energy, or once the key is released, the hero
+                            // walks at his walk speed.
                             if (m_nEnergy >= m_nEnergyUsedByRunning)
                             {
                                 AddEnergy(-m_nEnergyUsedByRunning);
                                 m_fSpeed = m_fRunSpeed;
                             }
+                            else
+                            {
+                                m_fSpeed = m_fWalkSpeed;
+                            }
                         }
                         else
                         {
-                            m_fSpeed = GameConstants.NormezaDefaultSpeed;
+                            m_fSpeed = m_fWalkSpeed;
                         }
 
                         if (gInput.IsControllerConnected() == false)

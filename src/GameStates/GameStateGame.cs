@@ -158,6 +158,7 @@ namespace Telbemex.GameStates
 
         public override void Shutdown()
         {
+            spriteBatch.Dispose();
         }
     }
 }

@@ -36,8 +36,8 @@ namespace Telbemex.GameStates
 			MediaPlayer.Stop();
 			txMenuBackground = Program.theGame.Content.Load<Texture2D>(GameConstants.MenuBackground);
 			sgMenuMusic = Program.theGame.Content.Load<Song>(GameConstants.MenuScreenMusic);
-            sndButtonSelected = new SoundFXPlayer(GameConstants.MenuButtonPressedSound, true, 1);
-            sndButtonPressed = new SoundFXPlayer(GameConstants.MenuButtonSelectedSound, true, 1);
+            sndButtonSelected = new SoundFXPlayer(GameConstants.MenuButtonSelectedSound, true, 1);
+            sndButtonPressed = new SoundFXPlayer(GameConstants.MenuButtonPressedSound, true, 1);
 			spriteBatch = new SpriteBatch(Program.theGame.GraphicsDevice);
 			txBackButton = Program.theGame.Content.Load<Texture2D>(GameConstants.BackButtonBackground);
             txCreditsBackground = Program.theGame.Content.Load<Texture2D>(GameConstants.HighScoreBackground);

@@ -192,6 +192,11 @@ namespace Telbemex.GameStates
 
                                             // We have done it yo
                                         }
+                                        else
+                                        {
+                                            // Not connected: ask for a device again
+                                            bChoosingStorage = false;
+                                        }
                                     }
                                     else
                                     {
@@ -265,6 +270,7 @@ namespace Telbemex.GameStates
         {
             // Get rid of texture
             txSplashTexture.Dispose();
+            spriteBatch.Dispose();
         }
     }
 }

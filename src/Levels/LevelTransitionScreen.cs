@@ -86,7 +86,9 @@ namespace Telbemex.Levels {
             
         }
         public override void Draw(SpriteBatch spBatch, GameTime gameTime) {
-            m_spSprite.Draw(spBatch);
+            if (m_spSprite != null) {
+                m_spSprite.Draw(spBatch);
+            }
             spBatch.Draw(txAButton, vContinueButtonPosition, cContinueColor);
         }
         public override void Destroy() {

@@ -87,9 +87,9 @@ namespace Telbemex.Rendering
                 m_srcFrames[i].Height = nFrameHeight;
                 m_srcFrames[i].Width = nFrameWidth;
 
-                // Go to the "next" line if we're done with this one
+                // Go to the "next" line if no whole frame is left on this one
                 nLeft += nFrameWidth;
-                if (nLeft >= vSrcRect.Right)
+                if (nLeft + nFrameWidth > vSrcRect.Right)
                 {
                     nLeft = vSrcRect.Left;
                     nTop += nFrameHeight;

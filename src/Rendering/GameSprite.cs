@@ -140,8 +140,8 @@ namespace Telbemex.Rendering
         public virtual void Destroy()
         {
             // The texture comes from the shared content manager, so other sprites using the same
-            // asset may hold this same texture object.
-            sprite.Dispose();
+            // asset may hold this same texture object: only this sprite lets go of it.
+            sprite = null;
         }
         #endregion
     }

@@ -36,8 +36,8 @@ namespace Telbemex.UIElements
             m_vTextPosition = new Vector2(32, 26);
             m_backGroundTexture = Program.theGame.Content.Load<Texture2D>(GameConstants.MessageBoxBackground);
 
-            sndButtonSelected = new SoundFXPlayer(GameConstants.MenuButtonPressedSound, true, 1);
-            sndButtonPressed = new SoundFXPlayer(GameConstants.MenuButtonSelectedSound, true, 1);
+            sndButtonSelected = new SoundFXPlayer(GameConstants.MenuButtonSelectedSound, true, 1);
+            sndButtonPressed = new SoundFXPlayer(GameConstants.MenuButtonPressedSound, true, 1);
 
             Vector2 buttonPos = new Vector2(31, 85);
 

@@ -58,12 +58,12 @@ namespace Telbemex.UIElements {
         }
 
         /// <summary>
-        /// Selecting plays the pressed sound, not sndSelect.
+        /// Selecting plays the select sound.
         /// </summary>
         public void Select(bool bSelected) {
             this.bSelected = bSelected;
             if (bSelected) {
-                this.sndPressed.PlaySound();
+                this.sndSelect.PlaySound();
             }
         }
 

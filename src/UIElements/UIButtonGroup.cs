@@ -143,8 +143,7 @@ namespace Telbemex.UIElements
 
         public void RemoveLastButton()
         {
-            // Copies all but the last slot into a smaller array; the removed button is not
-            // deselected.
+            // Copies all but the last slot into a smaller array.
             UIButton[] arNewButtons = new UIButton[nButtonMax-1];
 
             int nInc = 0;
@@ -162,10 +161,8 @@ namespace Telbemex.UIElements
             nButtonMax--;
             nButtonCurrentCount--;
 
-            // Selection moves to the first button, but Select(true) is not called on it.
-            nButtonSelected = 0;
-
-            uiButtonCurrent = arButtons[0];
+            // Selection moves to the first button.
+            SelectButton(0);
         }
     }
 }

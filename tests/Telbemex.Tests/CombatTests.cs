@@ -232,11 +232,45 @@ namespace Telbemex.Tests
                 foreach (object o in GameRunner.Wait(3)) yield return o;
                 Assert.Equal(hero.m_fRunSpeed, hero.m_fSpeed);
                 Assert.True(hero.m_nEnergy < hero.m_nMaxEnergy, "running spends energy");
+                // Z still held, but the energy has run out: the hero walks.
+                foreach (object o in GameRunner.WaitUntil(() => hero.m_nEnergy < hero.m_nEnergyUsedByRunning
+                    && hero.m_fSpeed == GameConstants.NormezaDefaultSpeed, "a walk once the energy is out", 60)) yield return o;
                 GameRunner.Hold(Keys.Z, false);
                 foreach (object o in GameRunner.Wait(2)) yield return o;
                 GameRunner.Hold(Keys.D, false);
                 Assert.Equal(GameConstants.NormezaDefaultSpeed, hero.m_fSpeed);
                 Assert.True(hero.m_vPosition.X > fX, "the hero moved right");
+            }
+        }
+
+        [Fact]
+        public void AJohnny5DashEndsAtItsOldSpeedAndTheRobotBossSpeedsUpAsItIsHurt()
+        {
+            Play(game => Script(game));
+
+            IEnumerable<object> Script(TelbemexGameClass game)
+            {
+                foreach (object o in ToEmptyLevelOne(game)) yield return o;
+                GameMap map = GameRunner.MapOf(game);
+                map.m_mHero.MakeImmune(1000);
+                Johnny5 j5 = AddJohnny5(map, new Vector2(280, 0));
+                RobotBoss boss = new RobotBoss(map.m_mHero.m_vPosition + new Vector2(0, 200), map, (GameLevelLogic)map.m_tmCurrent);
+                map.AddObject(boss);
+                foreach (object o in GameRunner.WaitUntil(() => !j5.m_bSpawning && !boss.m_bSpawning, "the two to spawn")) yield return o;
+                yield return null;
+
+                // Before its first wave, the boss walks faster the more it is hurt.
+                float fFullHealthSpeed = boss.m_fSpeed;
+                boss.m_nHealth = boss.m_nMaxHealth / 4;
+                yield return null;
+                Assert.True(boss.m_fSpeed > fFullHealthSpeed, "the hurt boss is faster");
+
+                // A dash starts as the Johnny5's own roll starts one.
+                float fSpeed = GameConstants.JohnnyBaseSpeed;
+                j5.m_fPreviousSpeed = fSpeed;
+                j5.m_fZoomTime = 2;
+                foreach (object o in GameRunner.WaitUntil(() => j5.m_fZoomTime <= 0, "the dash to end", 300)) yield return o;
+                Assert.Equal(fSpeed, j5.m_fSpeed);
             }
         }
 
@@ -250,14 +284,18 @@ namespace Telbemex.Tests
                 foreach (object o in ToEmptyLevelOne(game)) yield return o;
                 GameMap map = GameRunner.MapOf(game);
                 TelbemexCharacter hero = map.m_mHero;
+                List<Johnny5> j5s = new List<Johnny5>();
                 for (int i = 0; i < 10; i++)
-                    AddJohnny5(map, new Vector2(-150 + i * 30, 150));
+                    j5s.Add(AddJohnny5(map, new Vector2(-150 + i * 30, 150)));
+                // The bomb's blast takes exactly this one's health, which is a kill too.
+                j5s[0].m_nHealth = 250;
                 Assert.False(hero.m_bComboMode);
 
                 // A bomb on the hero kills all ten at once.
                 Bomb bomb = new Bomb(hero.m_vPosition - new Vector2(8, 8), map);
                 map.AddPowerupObject(bomb);
                 foreach (object o in GameRunner.WaitUntil(() => !map.m_lstPowerups.Contains(bomb), "the bomb")) yield return o;
+                Assert.All(j5s, j5 => Assert.True(j5.m_bDying || j5.m_bDead));
                 Assert.True(hero.m_bComboMode);
                 Assert.True(hero.m_fComboDurationTime > 9f);
 
@@ -275,6 +313,7 @@ namespace Telbemex.Tests
                 Assert.Equal(new Vector2(320, 240), hero.m_vPosition);
                 Assert.Equal(hero.m_nMaxHealth, hero.m_nHealth);
                 Assert.Contains(hero, map.m_lstGameObjects);
+                Assert.Equal(1, map.m_stTracker.nLivesLostThisLevel);
                 foreach (object o in GameRunner.WaitUntil(() => !hero.m_bSpawning, "the hero to spawn again")) yield return o;
                 Assert.False(hero.m_bDead);
             }

@@ -143,7 +143,12 @@ namespace Telbemex.Tests
                 Assert.True(map.m_bShowHUD);
                 foreach (object o in Clear(game)) yield return o;
                 Assert.IsType<LevelTransitionPostMortem>(map.m_tmCurrent);
+                Assert.True(map.m_stTracker.nKillsThisLevel > 0);
                 foreach (object o in GameRunner.SkipTo<Level2Logic>(game)) yield return o;
+                // A new level starts its counts afresh, and advancing costs no life.
+                Assert.Equal(0, map.m_stTracker.nKillsThisLevel);
+                Assert.Equal(0, map.m_stTracker.nLivesLostThisLevel);
+                Assert.Equal(0, map.m_stTracker.nLivesLostTotal);
                 foreach (object o in Clear(game)) yield return o;
                 Assert.IsType<LevelTransitionPostMortem>(map.m_tmCurrent);
                 foreach (object o in GameRunner.SkipTo<Level3Logic>(game)) yield return o;
@@ -283,6 +288,10 @@ namespace Telbemex.Tests
                 Assert.Equal(1, hero.m_ablities.nSpeed);
                 Assert.Equal(0, hero.m_ablities.nUnallocated);
                 Assert.Equal(GameConstants.TelbemexBaseRunSpeed + 0.1f, hero.m_fRunSpeed, 4);
+                // Walking keeps the speed point's bonus.
+                foreach (object o in GameRunner.WaitUntil(() => !hero.m_bSpawning, "the hero to spawn")) yield return o;
+                foreach (object o in GameRunner.Wait(2)) yield return o;
+                Assert.Equal(GameConstants.NormezaDefaultSpeed + 0.05f, hero.m_fSpeed, 4);
             }
         }
 
@@ -587,6 +596,23 @@ namespace Telbemex.Tests
                 Assert.True(game.IsDemo());
                 Assert.Equal("BUY NOW", GameRunner.Field<UIButtonGroup>(game.CurrentState(), "uiMenuButtons").arButtons.Last().ButtonText);
                 Assert.False(game.bExitToTheMenu);
+
+                // Bought while the menu shows, with Controls chosen: BUY NOW goes, the choice
+                // moves to Story Mode, and A picks it.
+                menu = game.CurrentState();
+                foreach (object o in GameRunner.Wait(40)) yield return o;
+                for (int i = 0; i < 2; i++)
+                {
+                    foreach (object o in GameRunner.Press(Keys.Down)) yield return o;
+                    foreach (object o in GameRunner.Wait(12)) yield return o;
+                }
+                Microsoft.Xna.Framework.GamerServices.Guide.IsTrialMode = false;
+                foreach (object o in GameRunner.Wait(2)) yield return o;
+                buttons = GameRunner.Field<UIButtonGroup>(menu, "uiMenuButtons").arButtons;
+                Assert.Equal(6, buttons.Length);
+                Assert.False(GameRunner.Field<bool>(buttons[2], "bSelected"));
+                foreach (object o in GameRunner.Press(Keys.Enter)) yield return o;
+                foreach (object o in GameRunner.WaitUntil(() => game.CurrentState() is GameStateGame, "Story Mode", 10)) yield return o;
             }
         }
 

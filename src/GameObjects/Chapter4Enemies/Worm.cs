@@ -39,7 +39,8 @@ namespace Telbemex.GameObjects.Chapter4Enemies
             ai[1].Initialize(new Rectangle(0, 128, 128 * 4, 128), width, height, 0.3f);
             ai[2].Initialize(new Rectangle(0, 256, 128 * 4, 128), width, height, 0.3f);
             ai[3].Initialize(new Rectangle(0, 384, 128 * 4, 128), width, height, 0.3f);
-            // Row 4 is the 10-frame death animation; at 3.0 per frame it outlasts the other rows.
+            // Row 4 is the 10-frame death animation, 3.0 s in all, which the 8 s death delay
+            // outlasts.
             ai[4].Initialize(new Rectangle(0, 512, 128 * 10, 128), width, height, 3.0f);
             m_GameSpriteAnimated = new GameSpriteAnimated();
             m_GameSpriteAnimated.Initialize(GameConstants.WormSheet, ai, true, true);

@@ -33,7 +33,7 @@ namespace Telbemex.GameObjects.Effects
             m_Owner = mOwner;
         }
         /// <summary>
-        /// This overload leaves m_nDamageDone at 0, so the explosion deals no damage.
+        /// This overload deals nDmg instead of the default 1.
         /// </summary>
         public Explosion(Vector2 vInitialPos, GameMap theMap, int nTeam, GameObject mOwner, int nDmg)
         {
@@ -44,7 +44,7 @@ namespace Telbemex.GameObjects.Effects
             m_fMaxExpTime = 1f;
 
             m_Owner = mOwner;
-            m_nDamageDone = 0;
+            m_nDamageDone = nDmg;
         }
 
         /*

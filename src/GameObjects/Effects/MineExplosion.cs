@@ -33,8 +33,8 @@ namespace Telbemex.GameObjects.Effects
             m_fCurrentExpTime = 0;
             m_fMaxExpTime = 1f;
             m_Owner = mOwner;
-            // This overload sets damage to 0; the nDmg argument is not read.
-            m_nDamageDone = 0;
+            // This overload deals nDmg instead of the default 1.
+            m_nDamageDone = nDmg;
         }
 
         public override void Initialize(Vector2 vInitialPos, GameMap theMap)

@@ -79,7 +79,7 @@ namespace Telbemex.GameObjects.Items
             m_vPosition += m_vDirection * m_fSpeed;
 
             // m_bDetonated stops the dying path from adding a second explosion.
-            if (m_bDead || (m_bDying && !m_bDetonated))
+            if ((m_bDead || m_bDying) && !m_bDetonated)
             {
                 m_bDetonated = true;
                 // Explosion is placed half the collision offset away from the mine position.

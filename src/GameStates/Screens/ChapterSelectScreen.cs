@@ -34,10 +34,8 @@ namespace Telbemex.GameStates.Screens
             spFont = Program.theGame.Content.Load<SpriteFont>(GameConstants.HUDFont);
             m_backGroundTexture = Program.theGame.Content.Load<Texture2D>(GameConstants.ChapterSelectScreen);
 
-            // The pressed sound is handed in as the selected sound and the selected sound as the
-            // pressed one, so the variable names are the reverse of what each plays.
-            sndButtonSelected = new SoundFXPlayer(GameConstants.MenuButtonPressedSound, true, 1);
-            sndButtonPressed = new SoundFXPlayer(GameConstants.MenuButtonSelectedSound, true, 1);
+            sndButtonSelected = new SoundFXPlayer(GameConstants.MenuButtonSelectedSound, true, 1);
+            sndButtonPressed = new SoundFXPlayer(GameConstants.MenuButtonPressedSound, true, 1);
 
             Vector2 vPos = new Vector2(233f, 100);
             

@@ -47,8 +47,8 @@ namespace Telbemex.GameStates.Screens
                 spFont = Program.theGame.Content.Load<SpriteFont>(GameConstants.HUDFont);
                 m_backGroundTexture = Program.theGame.Content.Load<Texture2D>(GameConstants.GameOverScreen);
                 
-                sndButtonSelected = new Core.SoundFXPlayer(GameConstants.MenuButtonPressedSound, true, 1);
-                sndButtonPressed = new Core.SoundFXPlayer( GameConstants.MenuButtonSelectedSound, true, 1 );
+                sndButtonSelected = new Core.SoundFXPlayer(GameConstants.MenuButtonSelectedSound, true, 1);
+                sndButtonPressed = new Core.SoundFXPlayer( GameConstants.MenuButtonPressedSound, true, 1 );
 
                 Vector2 vPos = new Vector2(233, 324);
                 m_buttonGroup = new UIButtonGroup(2);

@@ -42,10 +42,9 @@ namespace Telbemex.GameStates.Screens
 
             m_mustSignInTexture = Program.theGame.Content.Load<Texture2D>
                                                            (GameConstants.MSIScreen);
-            // The selected and pressed sound paths are swapped relative to the field names.
-            sndButtonSelected = new SoundFXPlayer(GameConstants.MenuButtonPressedSound,
+            sndButtonSelected = new SoundFXPlayer(GameConstants.MenuButtonSelectedSound,
                                                   true, 1);
-            sndButtonPressed = new SoundFXPlayer(GameConstants.MenuButtonSelectedSound,
+            sndButtonPressed = new SoundFXPlayer(GameConstants.MenuButtonPressedSound,
                                                   true, 1);
 
             Vector2 bposition = new Vector2(275, 324);

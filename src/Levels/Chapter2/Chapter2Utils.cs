@@ -181,7 +181,7 @@ namespace Telbemex.Levels.Chapter2
             int nNumPerSpawn = lvlLogic.m_nEnemiesThisRound / lvlLogic.m_nMaxSpawnPointsThisRound;
 
             if (lvlLogic.m_nEnemiesThisRound == 0)
-                lvlLogic.m_nEnemiesPerWave = 1;
+                lvlLogic.m_nEnemiesThisRound = 1;
 
             if (nNumPerSpawn == 0)
                 nNumPerSpawn = lvlLogic.m_nEnemiesThisRound;

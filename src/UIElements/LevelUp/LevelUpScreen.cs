@@ -29,8 +29,8 @@ namespace Telbemex.UIElements.LevelUp
 
             sgMenuMusic = Program.theGame.Content.Load<Song>(GameConstants.MenuScreenMusic);
 
-            sndButtonSelected = new Core.SoundFXPlayer(GameConstants.MenuButtonPressedSound, true, 1);
-            sndButtonPressed = new Core.SoundFXPlayer(GameConstants.MenuButtonSelectedSound, true, 1);
+            sndButtonSelected = new Core.SoundFXPlayer(GameConstants.MenuButtonSelectedSound, true, 1);
+            sndButtonPressed = new Core.SoundFXPlayer(GameConstants.MenuButtonPressedSound, true, 1);
 
             vBackgroundPosition = new Vector2(145, 40);
 

@@ -59,7 +59,8 @@ namespace Telbemex.GameObjects.Weapons.Bullets
             else
                 m_GameSpriteAnimated.Scale += 0.04f;
 
-            float fPercRemaining = m_fTimeTillDeath / 0.5f;
+            // The countdown can pass below zero on the last update; the blast has faded by then.
+            float fPercRemaining = MathHelper.Max(m_fTimeTillDeath, 0f) / 0.5f;
             // Alpha and damage both scale with the remaining share of the 0.5 s; for example, with
             // 0.25 s left alpha is 127 and damage is 10.
             nAlpha = (byte)(fPercRemaining * 255);

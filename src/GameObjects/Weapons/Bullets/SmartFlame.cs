@@ -16,10 +16,9 @@ namespace Telbemex.GameObjects.Weapons.Bullets
     {
         public static SoundFXPlayer flameSnd;
         /// <summary>
-        /// Static, so one timer is shared by all flames. Each new flame resets it to 1 s for every
-        /// live flame.
+        /// Each flame's own delay before it may turn toward the hero.
         /// </summary>
-        public static float fChaseTimer;
+        public float fChaseTimer;
 
         public override void Initialize(Vector2 vInitialPos, GameMap theMap, float fMaxDistance, Vector2 vDirection, float fSpeed, int nTeam)
         {
