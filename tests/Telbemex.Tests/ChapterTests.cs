@@ -41,9 +41,10 @@ namespace Telbemex.Tests
         /// <summary>
         /// Kills wave after wave until the level has spawned its last wave, then every enemy but
         /// one of the spared kind, which leaves fewer than would bring another wave: while that
-        /// one lives, the level must neither complete nor move past its last wave.
+        /// one lives, the level must neither complete nor move past its last wave. Once the rest
+        /// die too, it completes into its post-mortem.
         /// </summary>
-        static IEnumerable<object> HoldOnTheLastWave(TelbemexGameClass game, GameLevelLogic level, Type sparedType)
+        static IEnumerable<object> HoldOnTheLastWaveThenComplete(TelbemexGameClass game, GameLevelLogic level, Type sparedType)
         {
             GameMap map = GameRunner.MapOf(game);
             for (int i = 0; !(level.m_nCurrentWave == level.m_nMaxWaves && level.m_nEnemiesAlive > 0); i++)
@@ -81,6 +82,10 @@ namespace Telbemex.Tests
                 Assert.False(level.IsComplete);
                 Assert.Equal(level.m_nMaxWaves, level.m_nCurrentWave);
             }
+
+            foreach (object o in GameRunner.ClearLevel(game)) yield return o;
+            Assert.Equal(level.m_nMaxWaves + 1, level.m_nCurrentWave);
+            Assert.IsType<LevelTransitionPostMortem>(map.m_tmCurrent);
         }
 
         [Fact]
@@ -104,10 +109,7 @@ namespace Telbemex.Tests
                 foreach (object o in GameRunner.SkipTo<Level13Logic>(game)) yield return o;
                 Assert.Equal(GameConstants.ITEM_TYPES.Bots, map.m_mHero.m_iCurrentItem.m_nItemType);
                 GameLevelLogic level = (GameLevelLogic)map.m_tmCurrent;
-                foreach (object o in HoldOnTheLastWave(game, level, typeof(Skeleton))) yield return o;
-                foreach (object o in GameRunner.ClearLevel(game)) yield return o;
-                Assert.Equal(level.m_nMaxWaves + 1, level.m_nCurrentWave);
-                Assert.IsType<LevelTransitionPostMortem>(map.m_tmCurrent);
+                foreach (object o in HoldOnTheLastWaveThenComplete(game, level, typeof(Skeleton))) yield return o;
                 foreach (object o in GameRunner.SkipTo<Level14Logic>(game)) yield return o;
             }
         }
@@ -132,10 +134,7 @@ namespace Telbemex.Tests
                 Assert.Equal(GameConstants.AMMO_TYPES.MachineGun, map.m_mHero.m_wCurrentWeapon.m_atAmmoType);
                 Assert.Same(chapter4Song, MediaPlayer.Queue.ActiveSong);
                 GameLevelLogic level = (GameLevelLogic)map.m_tmCurrent;
-                foreach (object o in HoldOnTheLastWave(game, level, typeof(MiniSpider))) yield return o;
-                foreach (object o in GameRunner.ClearLevel(game)) yield return o;
-                Assert.Equal(level.m_nMaxWaves + 1, level.m_nCurrentWave);
-                Assert.IsType<LevelTransitionPostMortem>(map.m_tmCurrent);
+                foreach (object o in HoldOnTheLastWaveThenComplete(game, level, typeof(MiniSpider))) yield return o;
                 foreach (object o in GameRunner.SkipTo<Level17Logic>(game)) yield return o;
             }
         }
