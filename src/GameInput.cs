@@ -38,7 +38,7 @@ namespace Telbemex
         /// Previous frame's gamepad state; only PostUpdate refreshes it, so it must run after all
         /// the Is...Pressed checks each frame or every press reads as new.
         /// </summary>
-        public Microsoft.Xna.Framework.Input.GamePadState gpState;
+        public GamePadState gpPrev;
         public KeyboardState ksPrev;
 
         public GameInput()
@@ -132,7 +132,7 @@ namespace Telbemex
                 return false;
             // True only on the frame B goes down, so holding B does not repeat.
             if (GamePad.GetState(currentPlayerIndex).Buttons.B == ButtonState.Pressed)
-                if(gpState.Buttons.B != ButtonState.Pressed)
+                if(gpPrev.Buttons.B != ButtonState.Pressed)
                     return true;
             return false;
         }
@@ -142,7 +142,7 @@ namespace Telbemex
             if (disableInput)
                 return false;
             if (GamePad.GetState(currentPlayerIndex).Buttons.A == ButtonState.Pressed)
-                if (gpState.Buttons.A != ButtonState.Pressed)
+                if (gpPrev.Buttons.A != ButtonState.Pressed)
                     return true;
 
             // Space is level-triggered here, unlike in IsSelectButtonPressed, so holding it
@@ -172,11 +172,11 @@ namespace Telbemex
             }
 
             if (GamePad.GetState(currentPlayerIndex).DPad.Down == ButtonState.Pressed)
-                if (gpState.DPad.Down != ButtonState.Pressed)
+                if (gpPrev.DPad.Down != ButtonState.Pressed)
                     return true;
 
             if (GamePad.GetState(currentPlayerIndex).DPad.Right == ButtonState.Pressed)
-                if(gpState.DPad.Right != ButtonState.Pressed)
+                if(gpPrev.DPad.Right != ButtonState.Pressed)
                     return true;
 
             if (Keyboard.GetState(currentPlayerIndex).IsKeyDown(Keys.Down))
@@ -202,11 +202,11 @@ namespace Telbemex
             }
 
             if (GamePad.GetState(currentPlayerIndex).DPad.Up == ButtonState.Pressed)
-                if (gpState.DPad.Up != ButtonState.Pressed)
+                if (gpPrev.DPad.Up != ButtonState.Pressed)
                     return true;
 
             if (GamePad.GetState(currentPlayerIndex).DPad.Left == ButtonState.Pressed)
-                if (gpState.DPad.Left != ButtonState.Pressed)
+                if (gpPrev.DPad.Left != ButtonState.Pressed)
                     return true;
 
             if (Keyboard.GetState(currentPlayerIndex).IsKeyDown(Keys.Up))
@@ -221,7 +221,7 @@ namespace Telbemex
                 return false;
 
             if (GamePad.GetState(currentPlayerIndex).Buttons.A == ButtonState.Pressed)
-                if (gpState.Buttons.A != ButtonState.Pressed)
+                if (gpPrev.Buttons.A != ButtonState.Pressed)
                     return true;
 
             // Space needs ksPrev, so PostUpdate must have run at least once or the first frame
@@ -265,7 +265,7 @@ namespace Telbemex
         public bool IsNextWeaponKeyPressed()
         {
             if ((Keyboard.GetState(currentPlayerIndex).IsKeyDown(Keys.Q) && !ksPrev.IsKeyDown(Keys.Q))
-                || (GamePad.GetState(currentPlayerIndex).Buttons.RightShoulder == ButtonState.Pressed) && gpState.Buttons.RightShoulder != ButtonState.Pressed)
+                || (GamePad.GetState(currentPlayerIndex).Buttons.RightShoulder == ButtonState.Pressed) && gpPrev.Buttons.RightShoulder != ButtonState.Pressed)
                 return true;
 
             return false;
@@ -274,7 +274,7 @@ namespace Telbemex
         public bool IsNextItemKeyPressed()
         {
             if ((Keyboard.GetState(currentPlayerIndex).IsKeyDown(Keys.E) && !ksPrev.IsKeyDown(Keys.E))
-                || (GamePad.GetState(currentPlayerIndex).Buttons.LeftShoulder == ButtonState.Pressed) && gpState.Buttons.LeftShoulder != ButtonState.Pressed)
+                || (GamePad.GetState(currentPlayerIndex).Buttons.LeftShoulder == ButtonState.Pressed) && gpPrev.Buttons.LeftShoulder != ButtonState.Pressed)
                 return true;
 
             return false;
@@ -285,8 +285,8 @@ namespace Telbemex
             // Trigger counts only when held past 0.2 both now and last frame, so one frame of a
             // brief pull is ignored. The mouse button has no previous-state check.
             if (Mouse.GetState().RightButton == ButtonState.Pressed ||
-                (GamePad.GetState(currentPlayerIndex).Buttons.A == ButtonState.Pressed && gpState.Buttons.A != ButtonState.Pressed) ||
-                (GamePad.GetState(currentPlayerIndex).Triggers.Right > 0.2f && gpState.Triggers.Right > 0.2f))
+                (GamePad.GetState(currentPlayerIndex).Buttons.A == ButtonState.Pressed && gpPrev.Buttons.A != ButtonState.Pressed) ||
+                (GamePad.GetState(currentPlayerIndex).Triggers.Right > 0.2f && gpPrev.Triggers.Right > 0.2f))
                 return true;
 
             return false;
@@ -296,7 +296,7 @@ namespace Telbemex
         {
             // Left trigger also has to pass 0.2 on two frames in a row before running starts.
             if (Keyboard.GetState(currentPlayerIndex).IsKeyDown(Keys.Z) ||
-                (GamePad.GetState(currentPlayerIndex).Triggers.Left > 0.2f && gpState.Triggers.Left > 0.2f))
+                (GamePad.GetState(currentPlayerIndex).Triggers.Left > 0.2f && gpPrev.Triggers.Left > 0.2f))
                 return true;
 
             return false;
@@ -305,7 +305,7 @@ namespace Telbemex
         public bool IsPausePressed()
         {
             if ((Keyboard.GetState(currentPlayerIndex).IsKeyDown(Keys.P) && !ksPrev.IsKeyDown(Keys.P))
-                || (GamePad.GetState(currentPlayerIndex).Buttons.Start == ButtonState.Pressed) && gpState.Buttons.Start != ButtonState.Pressed)
+                || (GamePad.GetState(currentPlayerIndex).Buttons.Start == ButtonState.Pressed) && gpPrev.Buttons.Start != ButtonState.Pressed)
                 return true;
 
             return false;
@@ -314,7 +314,7 @@ namespace Telbemex
         public void PostUpdate()
         {
             ksPrev = Keyboard.GetState(currentPlayerIndex);
-            gpState = GamePad.GetState(currentPlayerIndex);
+            gpPrev = GamePad.GetState(currentPlayerIndex);
         }
 
       

@@ -29,20 +29,20 @@ namespace Telbemex.Core {
         /// Uses nDefaultInstanceCount as read at construction time, so changing the static later
         /// only affects players made afterwards.
         /// </summary>
-        public SoundFXPlayer(string strSnd, bool stp2play)
+        public SoundFXPlayer(string strSnd, bool bStopToPlay)
         {
-            Initialize(strSnd, stp2play, nDefaultInstanceCount);
+            Initialize(strSnd, bStopToPlay, nDefaultInstanceCount);
         }
 
-        public SoundFXPlayer(string strSnd, bool stp2play, int nInstance)
+        public SoundFXPlayer(string strSnd, bool bStopToPlay, int nInstance)
         {
-            Initialize(strSnd, stp2play, nInstance); 
+            Initialize(strSnd, bStopToPlay, nInstance); 
         }
 
-        public void Initialize(string strSnd, bool stp2play, int nInstance)
+        public void Initialize(string strSnd, bool bStopToPlay, int nInstance)
         {
             sfx = Program.theGame.Content.Load<SoundEffect>(strSnd);
-            bStopToPlay = stp2play;
+            this.bStopToPlay = bStopToPlay;
             nMaxInstance = nInstance;
             instance = new SoundEffectInstance[nMaxInstance];
             bInitialized = true;

@@ -13,11 +13,11 @@ namespace Telbemex.Event
         /// The message and both parameters are stored as given. Source and destination are left for
         /// the caller to set.
         /// </summary>
-        public GameEvent(int nMsg, int lParam, int wPara)
+        public GameEvent(int nMsg, int lParam, int wParam)
         {
             m_nMsg = nMsg;
             m_lParam = lParam;
-            m_wParam = wPara;
+            m_wParam = wParam;
         }
     }
 }

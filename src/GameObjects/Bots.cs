@@ -78,7 +78,7 @@ namespace Telbemex.GameObjects
             // stays negative, so another point is tried on the next frame.
             if (fLastTurn < 0)
             {
-                m_vDirection = m_Map.GeneranetSpawnAroundPtPlayer() - m_vPosition;
+                m_vDirection = m_Map.GenerateSpawnAroundPlayer() - m_vPosition;
                 if (m_vDirection.Length() > 5)
                 {
                     // Dropping the smaller component keeps movement axis-aligned. For example, an

@@ -16,7 +16,7 @@ namespace Telbemex.GameObjects
 
         public GameSprite m_wpIcon;
 
-        public float m_fCooldownRemaining;
+        public float m_fLastSpawnTime;
         public float m_fCooldownTime;
 
         public GameItem( GameConstants.ITEM_TYPES type, string strIconPath, int nEnergyCost )
@@ -45,11 +45,10 @@ namespace Telbemex.GameObjects
             }
             else if( m_nItemType == GameConstants.ITEM_TYPES.AcidSpill )
             {
-                // m_fCooldownRemaining holds the time of the last spawn, not time left: with a 0.2
-                // cooldown, a spawn at 10.0 blocks the next one until after 10.2.
-                if( Program.theGame.fCurrentTime - m_fCooldownRemaining > m_fCooldownTime )
+                // With a 0.2 cooldown, a spawn at 10.0 blocks the next one until after 10.2.
+                if( Program.theGame.fCurrentTime - m_fLastSpawnTime > m_fCooldownTime )
                 {
-                    m_fCooldownRemaining = Program.theGame.fCurrentTime;
+                    m_fLastSpawnTime = Program.theGame.fCurrentTime;
 
                     map.AddObject( new Items.AcidSpill( vPosition, map, nTeam, mOwner ) );
                     return true ;
@@ -57,9 +56,9 @@ namespace Telbemex.GameObjects
             }
             else if( m_nItemType == GameConstants.ITEM_TYPES.Bots )
             {
-                if( Program.theGame.fCurrentTime - m_fCooldownRemaining > m_fCooldownTime )
+                if( Program.theGame.fCurrentTime - m_fLastSpawnTime > m_fCooldownTime )
                 {
-                    m_fCooldownRemaining = Program.theGame.fCurrentTime;
+                    m_fLastSpawnTime = Program.theGame.fCurrentTime;
 
                     map.AddObject( new Bots( vPosition, map ) );
                     return true ;

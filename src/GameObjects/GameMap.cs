@@ -432,7 +432,7 @@ namespace Telbemex.GameObjects
 
 
             //Handle level up screen.
-            if (m_mHero.m_ablities.HasPointsToAllocate())
+            if (m_mHero.m_abilities.HasPointsToAllocate())
             {
                 if (LevelUpScreen.bCreated)
                 {
@@ -738,9 +738,9 @@ namespace Telbemex.GameObjects
                 spYButton.Scale = .6f;
                 spYButton.Draw(spriteBatch);
                 spYButton.rgbaColor.A = m_bloodOverlay.rgbaColor.A;
-                Color worked = Color.Blue;
-                worked.A = spYButton.rgbaColor.A;
-                spriteBatch.DrawString(m_HUD.m_hudFont, " at any time to view controls.", new Vector2(150, 400), worked);
+                Color cHintColor = Color.Blue;
+                cHintColor.A = spYButton.rgbaColor.A;
+                spriteBatch.DrawString(m_HUD.m_hudFont, " at any time to view controls.", new Vector2(150, 400), cHintColor);
             }
 
             if (LevelUpScreen.bCreated)
@@ -953,7 +953,7 @@ namespace Telbemex.GameObjects
             return vValue;
         }
 
-        public Vector2 GeneranetSpawnAroundPtPlayer()
+        public Vector2 GenerateSpawnAroundPlayer()
         {
             return GenerateSpawnAroundPlayer(256);
         }
@@ -1074,7 +1074,7 @@ namespace Telbemex.GameObjects
 
             int nPoints = 5;
 
-            m_mHero.m_ablities.nUnallocated = nPoints;
+            m_mHero.m_abilities.nUnallocated = nPoints;
             m_mHero.m_nNextScoreNeeded = ((nPoints - 1) * GameConstants.ScoreIncAmt + GameConstants.InitialScoreReq);
         }
 
@@ -1091,7 +1091,7 @@ namespace Telbemex.GameObjects
             
             int nPoints = 7;
 
-            m_mHero.m_ablities.nUnallocated = nPoints;
+            m_mHero.m_abilities.nUnallocated = nPoints;
             m_mHero.m_nNextScoreNeeded = ((nPoints - 1) * GameConstants.ScoreIncAmt + GameConstants.InitialScoreReq);
         }
 
@@ -1107,7 +1107,7 @@ namespace Telbemex.GameObjects
 
             int nPoints = 8;
 
-            m_mHero.m_ablities.nUnallocated = nPoints;
+            m_mHero.m_abilities.nUnallocated = nPoints;
             m_mHero.m_nNextScoreNeeded = ((nPoints - 1) * GameConstants.ScoreIncAmt + GameConstants.InitialScoreReq);
         }
 

@@ -130,20 +130,20 @@ namespace Telbemex.GameObjects
 
 
         }
-        public static void InitSpawnSFXPlayer( ref SoundFXPlayer sfx, string strPath, bool stp2play, GameObject gObj )
+        public static void InitSpawnSFXPlayer( ref SoundFXPlayer sfx, string strPath, bool bStopToPlay, GameObject gObj )
         {
             // The shared player is created the first time and reused after that, so every object
             // given the same ref shares one instance.
             if( sfx == null )
-                sfx = new SoundFXPlayer( strPath, stp2play, 2 );
+                sfx = new SoundFXPlayer( strPath, bStopToPlay, 2 );
 
             gObj.sndSpawn = sfx;
 
         }
-        public static void InitDeathSFXPlayer( ref SoundFXPlayer sfx, string strPath, bool stp2play, GameObject gObj )
+        public static void InitDeathSFXPlayer( ref SoundFXPlayer sfx, string strPath, bool bStopToPlay, GameObject gObj )
         {
             if( sfx == null )
-                sfx = new SoundFXPlayer( strPath, stp2play, 2 );
+                sfx = new SoundFXPlayer( strPath, bStopToPlay, 2 );
 
             gObj.sndDeath = sfx;
         }

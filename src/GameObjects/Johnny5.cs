@@ -29,18 +29,18 @@ namespace Telbemex.GameObjects
         public override void Initialize(Vector2 vInitialPos, GameMap theMap)
         {
             //Create the animator
-            AnimInfo[] ajdAnmInfo = new AnimInfo[5];
+            AnimInfo[] aniInfo = new AnimInfo[5];
             // Five rows of three 32x32 frames from a 96-pixel-wide sheet. The last row has slower
             // frames at 0.4 s.
-            ajdAnmInfo[0].Initialize(new Rectangle(0, 0, 96, 32), 32, 32, 0.1f);
-            ajdAnmInfo[1].Initialize(new Rectangle(0, 32, 96, 32), 32, 32, 0.1f);
-            ajdAnmInfo[2].Initialize(new Rectangle(0, 64, 96, 32), 32, 32, 0.1f);
-            ajdAnmInfo[3].Initialize(new Rectangle(0, 96, 96, 32), 32, 32, 0.1f);
-            ajdAnmInfo[4].Initialize(new Rectangle(0, 128, 96, 32), 32, 32, 0.4f);
+            aniInfo[0].Initialize(new Rectangle(0, 0, 96, 32), 32, 32, 0.1f);
+            aniInfo[1].Initialize(new Rectangle(0, 32, 96, 32), 32, 32, 0.1f);
+            aniInfo[2].Initialize(new Rectangle(0, 64, 96, 32), 32, 32, 0.1f);
+            aniInfo[3].Initialize(new Rectangle(0, 96, 96, 32), 32, 32, 0.1f);
+            aniInfo[4].Initialize(new Rectangle(0, 128, 96, 32), 32, 32, 0.4f);
 
             //Setup the "CG"
             m_GameSpriteAnimated = new GameSpriteAnimated();
-            m_GameSpriteAnimated.Initialize(GameConstants.JohnnySpriteSheet, ajdAnmInfo, true,true);
+            m_GameSpriteAnimated.Initialize(GameConstants.JohnnySpriteSheet, aniInfo, true,true);
 
             // The sound players are static and passed by ref, so every instance shares them.
             GameObject.InitSpawnSFXPlayer(ref sfxSpawn, GameConstants.J5SpawnSoundPath, false,this);

@@ -51,10 +51,8 @@ namespace Telbemex.GameObjects
             m_GameSpriteAnimated = new GameSpriteAnimated();
             m_GameSpriteAnimated.Initialize(GameConstants.MegaSpiderSpriteSheet, animDoorIdle, true, true);
             
-            // The sound paths here are crossed relative to the field names; sfxSpawn gets the
-            // death sound and sfxDeath the spawn sound.
-            InitDeathSFXPlayer(ref sfxSpawn, GameConstants.MegaSpiderDeathSound, true, this);
-            InitSpawnSFXPlayer(ref sfxDeath, GameConstants.MegaSpiderSpawnSound, true, this);
+            InitDeathSFXPlayer(ref sfxDeath, GameConstants.MegaSpiderDeathSound, true, this);
+            InitSpawnSFXPlayer(ref sfxSpawn, GameConstants.MegaSpiderSpawnSound, true, this);
 
             m_fSpeed = 0.3F;
             m_bMoving = false;

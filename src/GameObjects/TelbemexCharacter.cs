@@ -42,7 +42,7 @@ namespace Telbemex.GameObjects
         public float m_fComboDurationTime;
 
         //Stats
-        public AbilityAlloc m_ablities;
+        public AbilityAlloc m_abilities;
         public float m_fHealOverTimeEffect;
         public int m_nHealOverTimeAmount;
         public float m_fRunSpeed;
@@ -83,7 +83,7 @@ namespace Telbemex.GameObjects
             m_vLastFacing = new Vector2(1, 0);
             gInput = Program.theGame.GameInput;
 
-            m_ablities = new AbilityAlloc();
+            m_abilities = new AbilityAlloc();
 
             this.AddWeapon(new Weapon(fFiringReductionPercent, GameConstants.AMMO_TYPES.Pellet, m_nTeam, this, new GameSprite(GameConstants.BBGunIcon)), true);
 
@@ -172,7 +172,7 @@ namespace Telbemex.GameObjects
             //Speed
             m_fRunSpeed = GameConstants.TelbemexBaseRunSpeed;
             m_fSpeed = GameConstants.NormezaDefaultSpeed;//reset speed to default
-            for (int i = 0; i < m_ablities.nSpeed; ++i)
+            for (int i = 0; i < m_abilities.nSpeed; ++i)
             {
                 m_fRunSpeed += 0.1f;
                 m_fSpeed += 0.05f;
@@ -184,7 +184,7 @@ namespace Telbemex.GameObjects
             m_nHealOverTimeAmount = 0;//reset
             // Each health point adds 25 max health and 2 HP to the once-per-second heal. With 3
             // points that is +75 max and 6 HP per second.
-            for (int i = 0; i < m_ablities.nHealth; ++i)
+            for (int i = 0; i < m_abilities.nHealth; ++i)
             {
                 m_nMaxHealth += 25;
                 m_nHealOverTimeAmount += 2;
@@ -194,7 +194,7 @@ namespace Telbemex.GameObjects
             m_nMaxEnergy = GameConstants.NormezaDefaultEnergy;
             m_fEnergyRegenRate = GameConstants.DefaultEnergyTickTime;//reset
             // Each vitality point adds 25 max energy and shortens the regen interval by 0.03 s.
-            for (int i = 0; i < m_ablities.nVitality; ++i)
+            for (int i = 0; i < m_abilities.nVitality; ++i)
             {
                 m_nMaxEnergy += 25;
                 m_fEnergyRegenRate -= 0.03f;
@@ -202,7 +202,7 @@ namespace Telbemex.GameObjects
 
             m_nDamageDone = GameConstants.NormezaDefaultDamageDone;//reset
             //Damage
-            for (int i = 0; i < m_ablities.nPhysique; ++i)
+            for (int i = 0; i < m_abilities.nPhysique; ++i)
             {
                 m_nDamageDone += 2;
             }
@@ -277,7 +277,7 @@ namespace Telbemex.GameObjects
                 }
 
                 // Keep hero red if in a combo and flash if he got hit
-                Color fOldColGSA = m_GameSpriteAnimated.rgbaColor;
+                Color rgbaOriginal = m_GameSpriteAnimated.rgbaColor;
                 if (m_fFlashTime > 0)
                 {
                     if (m_fFlashTime > 0.125)
@@ -295,7 +295,7 @@ namespace Telbemex.GameObjects
                 }
                 
                 m_GameSpriteAnimated.Draw(spriteBatch);
-                m_GameSpriteAnimated.rgbaColor = fOldColGSA;
+                m_GameSpriteAnimated.rgbaColor = rgbaOriginal;
 
                 if (m_bImmune)
                 {
@@ -628,7 +628,7 @@ namespace Telbemex.GameObjects
         public override float GetFiringRate(float fCurrentFireRate)
         {
             // Example: rate 1.0 with nWeapon 2 gives 1.0 - 1.0 * 0.2 = 0.8.
-            return fCurrentFireRate - fCurrentFireRate * (fFiringReductionPercent * m_ablities.nWeapon);
+            return fCurrentFireRate - fCurrentFireRate * (fFiringReductionPercent * m_abilities.nWeapon);
         }
 
 
@@ -637,11 +637,11 @@ namespace Telbemex.GameObjects
         /// </summary>
         public override int BulletCount()
         {
-            if (m_ablities.nWeapon > 0)
+            if (m_abilities.nWeapon > 0)
             {
-                if (m_ablities.nWeapon >= 2)
+                if (m_abilities.nWeapon >= 2)
                     return 3;
-                if (m_ablities.nWeapon >= 1)
+                if (m_abilities.nWeapon >= 1)
                     return 2;
             }
             return 1;

@@ -108,26 +108,26 @@ namespace Telbemex.GameStates
                 if(chpSelect.bDone)
                 {
                     //create the chapter to play
-                    int nWhichChepter = 1;
+                    int nWhichChapter = 1;
                     switch(chpSelect.strExitParam)
                     {
                         case "chp1":
-                            nWhichChepter = 1;
+                            nWhichChapter = 1;
                             break;
                         case "chp2":
-                            nWhichChepter = 2;
+                            nWhichChapter = 2;
                             break;
                         case "chp3":
-                            nWhichChepter = 3;
+                            nWhichChapter = 3;
                             break;
                         case "chp4":
-                            nWhichChepter = 4;
+                            nWhichChapter = 4;
                             break;
                     }
 
                     chpSelect = null;
                     m_theMap = new GameMap();
-                    m_theMap.Initialize(nWhichChepter);
+                    m_theMap.Initialize(nWhichChapter);
                 }
             }
 

@@ -56,40 +56,40 @@ namespace Telbemex.GameStates
 			//lets create a button vert menu
 			float fWidth = (float)(Program.theGame.graphics.GraphicsDevice.Viewport.Width / 2f) - 100;
 			float fHeight = GameConstants.MenuButtonStartingHeight;
-            int xOffset = 275;
-            int yOffset = 30;
+            int nButtonWidth = 275;
+            int nTextOffset = 30;
             UIButton button = new UIButton("Story Mode", sMenuItemFont, new Vector2(fWidth, fHeight), sndButtonSelected, sndButtonPressed, GameConstants.TransitionToGameTag);
-            button.SetOffsets(xOffset, yOffset);
+            button.SetOffsets(nButtonWidth, nTextOffset);
 			uiMenuButtons.AddButton(button);
 			fHeight += GameConstants.MenuButtonHeightSpacing;
             button = new UIButton("Survival", sMenuItemFont, new Vector2(fWidth, fHeight), sndButtonSelected, sndButtonPressed, GameConstants.SurvivalMode);
             // Survival is disabled in the trial version; index 1 in the button array depends on
             // this button being added second.
             button.bDisabled = Program.theGame.IsDemo();
-            button.SetOffsets(xOffset, yOffset);
+            button.SetOffsets(nButtonWidth, nTextOffset);
 			uiMenuButtons.AddButton(button);
 			fHeight += GameConstants.MenuButtonHeightSpacing;
 			button = new UIButton("Controls", sMenuItemFont, new Vector2(fWidth, fHeight), sndButtonSelected, sndButtonPressed, GameConstants.TransitionToOptionsTag);
-            button.SetOffsets(xOffset, yOffset);
+            button.SetOffsets(nButtonWidth, nTextOffset);
 			uiMenuButtons.AddButton(button);
 			fHeight += GameConstants.MenuButtonHeightSpacing;
             button = new UIButton("High Scores", sMenuItemFont, new Vector2(fWidth, fHeight), sndButtonSelected, sndButtonPressed, GameConstants.HighScoresTag);
-            button.SetOffsets(xOffset, yOffset);
+            button.SetOffsets(nButtonWidth, nTextOffset);
 			uiMenuButtons.AddButton(button);
 			fHeight += GameConstants.MenuButtonHeightSpacing;
 			button = new UIButton("Credits", sMenuItemFont, new Vector2(fWidth, fHeight), sndButtonSelected, sndButtonPressed, GameConstants.CreditsTag);
-            button.SetOffsets(xOffset, yOffset);
+            button.SetOffsets(nButtonWidth, nTextOffset);
 			uiMenuButtons.AddButton(button);
 			fHeight += GameConstants.MenuButtonHeightSpacing;
 			button = new UIButton("Exit", sMenuItemFont, new Vector2(fWidth, fHeight), sndButtonSelected, sndButtonPressed, GameConstants.TransitionToExitTag);
-            button.SetOffsets(xOffset, yOffset);
+            button.SetOffsets(nButtonWidth, nTextOffset);
 			uiMenuButtons.AddButton(button);
             bStartedInDemoMode = Program.theGame.IsDemo();
             if (Program.theGame.IsDemo())
             {
                 fHeight += GameConstants.MenuButtonHeightSpacing;
                 button = new UIButton("BUY NOW", sMenuItemFont, new Vector2(fWidth, fHeight), sndButtonSelected, sndButtonPressed, GameConstants.TransitionToPurchase);
-                button.SetOffsets(xOffset, yOffset);
+                button.SetOffsets(nButtonWidth, nTextOffset);
                 uiMenuButtons.AddButton(button);
             }
             Program.theGame.GameInput.DisableWithTimeout(.5f);

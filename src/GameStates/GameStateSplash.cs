@@ -36,7 +36,7 @@ namespace Telbemex.GameStates
         SoundFXPlayer sndSplashSound;
 
         bool bChosenStorageDevice;
-        bool bControllerAquired;
+        bool bControllerAcquired;
         bool bChoosingStorage;
         IAsyncResult storageResults;
 
@@ -83,12 +83,12 @@ namespace Telbemex.GameStates
             bUpDown = false;
 
             bChosenStorageDevice = false;
-            bControllerAquired = false;
+            bControllerAcquired = false;
         }
 
         public override void Run(GameTime gameTime)
         {
-            if (!bControllerAquired)
+            if (!bControllerAcquired)
             {
                 PlayerIndex pIndex = PlayerIndex.One;
                 bool bDone = false;
@@ -132,13 +132,13 @@ namespace Telbemex.GameStates
                         }
                     }
 
-                    bControllerAquired = true;
+                    bControllerAcquired = true;
                     fSplashCurrentTime = fSplashMaxTime;
                 }
             }
 
             // Show icon to open up the storage device selector
-            if (bControllerAquired)
+            if (bControllerAcquired)
             {
                 if (!bChosenStorageDevice)
                 {
@@ -217,7 +217,7 @@ namespace Telbemex.GameStates
                 }
             }
 
-            if (bControllerAquired && bChosenStorageDevice)
+            if (bControllerAcquired && bChosenStorageDevice)
             {
                 // Get rid of me~
                 IsDone = true;

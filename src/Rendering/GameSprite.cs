@@ -113,13 +113,13 @@ namespace Telbemex.Rendering
             {
                 if (bHasShadow)
                 {
-                    Color crMysColor = Color.Black;
-                    crMysColor.A = 100;
+                    Color crShadowColor = Color.Black;
+                    crShadowColor.A = 100;
 
                     // Sprites that are faded below alpha 200 get a much fainter shadow, 25 instead
                     // of 100.
                     if (rgbaColor.A < 200)
-                        crMysColor.A = 25;
+                        crShadowColor.A = 25;
 
                     Rectangle rcDest;
                     if (m_bUseSpecialShadowPos)
@@ -129,7 +129,7 @@ namespace Telbemex.Rendering
 
                     // The shadow is drawn at layer depth 1 while the sprite uses fLayer, so under
                     // a depth sort the shadow can sit behind the sprite.
-                    spriteBatch.Draw(sprite, rcDest, rcSource, crMysColor, fRotation, vOrigin, SpriteEffects.None, 1);
+                    spriteBatch.Draw(sprite, rcDest, rcSource, crShadowColor, fRotation, vOrigin, SpriteEffects.None, 1);
 
                    
                 }

@@ -71,23 +71,23 @@ namespace Telbemex.Rendering
 
             int i = 0;
             // instantiate an array of all the animation sequences
-            foreach (AnimInfo testAnimInfo in animInfo)
+            foreach (AnimInfo info in animInfo)
             {
                 m_arAnimationSequence[i] = new AnimationSequence();
                 m_arAnimationSequence[i].Initialize(
-                    testAnimInfo.m_vSrcRect,
-                    testAnimInfo.m_nFrameWidth,
-                    testAnimInfo.m_nFrameHeight,
-                    testAnimInfo.m_fTotalTime,
-                    testAnimInfo.m_bPlayOnce);
+                    info.m_vSrcRect,
+                    info.m_nFrameWidth,
+                    info.m_nFrameHeight,
+                    info.m_fTotalTime,
+                    info.m_bPlayOnce);
 
                 // With centering on, the origin is half the frame size, for example (64, 64) for
                 // 128x128 frames; when there are several sequences, the last one decides the
                 // origin.
                 if (bCentered)
                 {
-                    vOrigin.X = testAnimInfo.m_nFrameWidth / 2;
-                    vOrigin.Y = testAnimInfo.m_nFrameHeight / 2;
+                    vOrigin.X = info.m_nFrameWidth / 2;
+                    vOrigin.Y = info.m_nFrameHeight / 2;
                     m_bHasOrigin = true;
                 }
 

@@ -80,9 +80,9 @@ namespace Telbemex.UIElements {
             }
         }
 
-        public void SetOffsets(int x, int y) {
-            xWidth = x;
-            xTextOffset = y;
+        public void SetOffsets(int nWidth, int nTextOffset) {
+            xWidth = nWidth;
+            xTextOffset = nTextOffset;
         }
 
         public void Draw(GameTime gameTime, SpriteBatch spriteBatch) {

@@ -201,7 +201,7 @@ namespace Telbemex.Tests
                 Assert.Equal(2, map.m_nCurrentChapter);
                 // Starting at chapter 2 brings five points to spend first.
                 foreach (object o in GameRunner.SpendStartingPoints(game)) yield return o;
-                Assert.Equal(5, map.m_mHero.m_ablities.nWeapon);
+                Assert.Equal(5, map.m_mHero.m_abilities.nWeapon);
                 foreach (object o in GameRunner.SkipTo<Level6Logic>(game)) yield return o;
                 foreach (object o in Clear(game)) yield return o;
                 foreach (object o in GameRunner.SkipTo<Level7Logic>(game)) yield return o;
@@ -257,7 +257,7 @@ namespace Telbemex.Tests
                 // Beside the point, not on it: it homes in on the hero.
                 hero.m_vPosition = plusOne.m_vPosition + new Vector2(12, 0);
                 foreach (object o in GameRunner.WaitUntil(() => map.m_lvlUpScreen != null, "the level-up screen", 60)) yield return o;
-                Assert.Equal(1, hero.m_ablities.nUnallocated);
+                Assert.Equal(1, hero.m_abilities.nUnallocated);
                 LevelUpScreen screen = map.m_lvlUpScreen;
                 foreach (object o in WaitForInput(game)) yield return o;
 
@@ -266,7 +266,7 @@ namespace Telbemex.Tests
                 GameObjects.Hero.AbilityAlloc copy = GameRunner.Field<GameObjects.Hero.AbilityAlloc>(screen, "abilities");
                 Assert.Equal(1, copy.nWeapon);
                 Assert.Equal(0, copy.nUnallocated);
-                Assert.Equal(0, hero.m_ablities.nWeapon);
+                Assert.Equal(0, hero.m_abilities.nWeapon);
                 // No point left: a second press spends nothing.
                 foreach (object o in GameRunner.Wait(12)) yield return o;
                 foreach (object o in GameRunner.Choose(0)) yield return o;
@@ -285,8 +285,8 @@ namespace Telbemex.Tests
                 foreach (object o in GameRunner.Wait(2)) yield return o;
                 Assert.Null(map.m_lvlUpScreen);
                 Assert.False(LevelUpScreen.bCreated);
-                Assert.Equal(1, hero.m_ablities.nSpeed);
-                Assert.Equal(0, hero.m_ablities.nUnallocated);
+                Assert.Equal(1, hero.m_abilities.nSpeed);
+                Assert.Equal(0, hero.m_abilities.nUnallocated);
                 Assert.Equal(GameConstants.TelbemexBaseRunSpeed + 0.1f, hero.m_fRunSpeed, 4);
                 // Walking keeps the speed point's bonus.
                 foreach (object o in GameRunner.WaitUntil(() => !hero.m_bSpawning, "the hero to spawn")) yield return o;
@@ -308,7 +308,7 @@ namespace Telbemex.Tests
                 foreach (object o in StartLevelOne(game)) yield return o;
                 GameMap map = GameRunner.MapOf(game);
                 TelbemexCharacter hero = map.m_mHero;
-                hero.m_ablities.nUnallocated = 7;
+                hero.m_abilities.nUnallocated = 7;
                 foreach (object o in GameRunner.WaitUntil(() => map.m_lvlUpScreen != null, "the level-up screen", 10)) yield return o;
                 LevelUpScreen first = map.m_lvlUpScreen;
                 foreach (object o in WaitForInput(game)) yield return o;
@@ -322,7 +322,7 @@ namespace Telbemex.Tests
 
                 // Accept, two down from Health.
                 foreach (object o in GameRunner.Choose(2)) yield return o;
-                Assert.Equal(5, hero.m_ablities.nHealth);
+                Assert.Equal(5, hero.m_abilities.nHealth);
                 Assert.Equal(GameConstants.NormezaDefaultHealth + 5 * 25, hero.m_nMaxHealth);
                 foreach (object o in GameRunner.WaitUntil(() => map.m_lvlUpScreen != null && map.m_lvlUpScreen != first, "the screen again", 10)) yield return o;
                 Assert.Equal(2, GameRunner.Field<GameObjects.Hero.AbilityAlloc>(map.m_lvlUpScreen, "abilities").nUnallocated);

@@ -224,7 +224,7 @@ namespace Telbemex.Tests
             GameObjects.GameMap map = MapOf(game);
             foreach (object o in WaitUntil(() => map.m_lvlUpScreen != null, "the level-up screen")) yield return o;
             foreach (object o in WaitUntil(() => !game.GameInput.DisableInput, "the level-up screen to take input")) yield return o;
-            int nPoints = map.m_mHero.m_ablities.nUnallocated;
+            int nPoints = map.m_mHero.m_abilities.nUnallocated;
             Assert.True(nPoints > 0);
             for (int i = 0; i < nPoints; i++)
                 foreach (object o in Press(Keys.Space)) yield return o;
@@ -235,7 +235,7 @@ namespace Telbemex.Tests
             }
             foreach (object o in Press(Keys.Space)) yield return o;
             foreach (object o in WaitUntil(() => map.m_lvlUpScreen == null, "the level-up screen to close")) yield return o;
-            Assert.Equal(nPoints, map.m_mHero.m_ablities.nWeapon);
+            Assert.Equal(nPoints, map.m_mHero.m_abilities.nWeapon);
         }
 
         /// <summary>
@@ -311,7 +311,7 @@ namespace Telbemex.Tests
         /// </summary>
         public static void DropPoints(GameObjects.GameMap map)
         {
-            map.m_mHero.m_ablities.nUnallocated = 0;
+            map.m_mHero.m_abilities.nUnallocated = 0;
             if (map.m_lvlUpScreen != null)
             {
                 map.m_lvlUpScreen = null;

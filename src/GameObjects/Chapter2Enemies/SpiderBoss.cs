@@ -292,12 +292,12 @@ namespace Telbemex.GameObjects.Chapter2Enemies
         {
             // Each collision while idle sends the boss somewhere new: out of the middle, it
             // teleports to (320, 240); in the middle, after more than one second there, it
-            // teleports to a point from GeneranetSpawnAroundPtPlayer.
+            // teleports to a point from GenerateSpawnAroundPlayer.
             if (bIsAtMiddle)
             {
                 if (fMiddleTime > 1f && spsCurrent == SpiderBossState.IDLE)
                 {
-                    m_vNextSpawnPosition = m_Map.GeneranetSpawnAroundPtPlayer();
+                    m_vNextSpawnPosition = m_Map.GenerateSpawnAroundPlayer();
                     spsCurrent = SpiderBossState.SPAWNING;
                     bIsAtMiddle = false;
                 }

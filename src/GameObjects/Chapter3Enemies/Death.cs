@@ -37,11 +37,8 @@ namespace Telbemex.GameObjects.Chapter3Enemies {
             m_GameSpriteAnimated = new GameSpriteAnimated();
             m_GameSpriteAnimated.Initialize(GameConstants.DeathSheet, animations, true, true);
 
-            // The death initializer receives sfxSpawn with the death sound, and the spawn
-            // initializer receives sfxDeath with the spawn sound; each field ends up holding the
-            // other's sound.
-            GameObject.InitDeathSFXPlayer(ref sfxSpawn, GameConstants.DeathDeathSound, true, this);
-            GameObject.InitSpawnSFXPlayer(ref sfxDeath, GameConstants.DeathSpawnSound, true, this);
+            GameObject.InitDeathSFXPlayer(ref sfxDeath, GameConstants.DeathDeathSound, true, this);
+            GameObject.InitSpawnSFXPlayer(ref sfxSpawn, GameConstants.DeathSpawnSound, true, this);
             sfxTaunt = new SoundFXPlayer(GameConstants.DeathTauntSound, true, 1);
 
 

@@ -28,7 +28,7 @@ namespace Telbemex.GameObjects.Chapter4Enemies
         public SoundFXPlayer sfxChase;
         public SoundFXPlayer sfxTaunt;
 
-        private ClownBossState spsCurrent;
+        private ClownBossState cbsCurrent;
         private float m_fAttackTimer;
 
         private GameSpriteAnimated m_IdleAnim;
@@ -108,7 +108,7 @@ namespace Telbemex.GameObjects.Chapter4Enemies
             m_nHealth = 100000;
             m_nMaxHealth = 100000;
 
-            spsCurrent = ClownBossState.IDLE;
+            cbsCurrent = ClownBossState.IDLE;
             m_fAttackTimer = 1f;
             m_bIsBoss = true;
             m_bAvoidSpecialDamage = true;
@@ -133,14 +133,14 @@ namespace Telbemex.GameObjects.Chapter4Enemies
             // counting once dying is set.
             if (m_bDying == true)
             {
-                spsCurrent = ClownBossState.DEAD;
+                cbsCurrent = ClownBossState.DEAD;
                 m_fDeathDelay -= (float)(gameTime.ElapsedGameTime.TotalSeconds);
             }
 
             if (m_fFlashTime > 0)
                 m_fFlashTime -= (float)(gameTime.ElapsedGameTime.TotalSeconds);
 
-            switch (spsCurrent)
+            switch (cbsCurrent)
             {
                 case ClownBossState.IDLE:
                     m_IdleAnim.Update(gameTime);
@@ -150,11 +150,11 @@ namespace Telbemex.GameObjects.Chapter4Enemies
                     int nID = Program.theGame.m_gameRandomGen.Next(5000);
                     if (nID > 50 && nID < 90)
                     {
-                        spsCurrent = ClownBossState.ATTACKING;
+                        cbsCurrent = ClownBossState.ATTACKING;
                     }
                     else if (nID > 90 && nID < 125)
                     {
-                        spsCurrent = ClownBossState.SPINNING;
+                        cbsCurrent = ClownBossState.SPINNING;
                         sfxChase.PlaySound();
                     }
                     break;
@@ -169,7 +169,7 @@ namespace Telbemex.GameObjects.Chapter4Enemies
                         
                         if(m_fAttackTimer <= 0)
                         {
-                            spsCurrent = ClownBossState.IDLE;
+                            cbsCurrent = ClownBossState.IDLE;
                             // The next attack waits 0.7 seconds on the last frame, shorter than
                             // the one second given before the first attack.
                             m_fAttackTimer = 0.7f;
@@ -180,16 +180,16 @@ namespace Telbemex.GameObjects.Chapter4Enemies
 
                             for(int idx = 0; idx < 3; idx++)
                             {
-                                SmartFlame sb = new SmartFlame();
+                                SmartFlame flame = new SmartFlame();
                                 // Three flames start 10 units apart, from 40 units left of the
                                 // boss, and head straight down (0, 1) for up to 500 units.
-                                sb.Initialize(new Vector2(m_vPosition.X - 40f + (idx * 10), m_vPosition.Y + 10), m_Map, 500f, new Vector2(0, 1f), 1f, m_nTeam);
+                                flame.Initialize(new Vector2(m_vPosition.X - 40f + (idx * 10), m_vPosition.Y + 10), m_Map, 500f, new Vector2(0, 1f), 1f, m_nTeam);
                                 // Flames get high health so they are not easily destroyed in
                                 // flight.
-                                sb.m_nHealth = 1000;
-                                sb.m_nMaxHealth = 1000;
-                                sb.m_Owner = this;
-                                m_Map.AddObject(sb);
+                                flame.m_nHealth = 1000;
+                                flame.m_nMaxHealth = 1000;
+                                flame.m_Owner = this;
+                                m_Map.AddObject(flame);
                             }
                             
                         }
@@ -205,7 +205,7 @@ namespace Telbemex.GameObjects.Chapter4Enemies
                     m_vPosition += m_vDirection * m_fSpeed;
                     // About a 1 in 300 chance per update to stop chasing and go back to idle.
                     if (m_Map.m_mapRandomGen.Next(300) == 1)
-                        spsCurrent = ClownBossState.IDLE;
+                        cbsCurrent = ClownBossState.IDLE;
                     break;
                 case ClownBossState.DEAD:
                     if (m_fDeathDelay < 0)
@@ -236,7 +236,7 @@ namespace Telbemex.GameObjects.Chapter4Enemies
         {
             // Every state flashes IndianRed in the early part of a hit flash and Khaki once 0.125
             // seconds or less remain, then restores the sprite's own colour after drawing.
-            switch (spsCurrent)
+            switch (cbsCurrent)
             {
                 case ClownBossState.IDLE:
                     Color origIdle = m_IdleAnim.rgbaColor;

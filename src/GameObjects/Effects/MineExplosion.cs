@@ -39,10 +39,10 @@ namespace Telbemex.GameObjects.Effects
 
         public override void Initialize(Vector2 vInitialPos, GameMap theMap)
         {
-            AnimInfo[] m_bgAnims = new AnimInfo[1];
-            m_bgAnims[0].Initialize(new Rectangle(0, 0, 576, 48), 48, 48, 0.5f);
+            AnimInfo[] animations = new AnimInfo[1];
+            animations[0].Initialize(new Rectangle(0, 0, 576, 48), 48, 48, 0.5f);
             m_GameSpriteAnimated = new GameSpriteAnimated();
-            m_GameSpriteAnimated.Initialize(GameConstants.MineExplosion, m_bgAnims, true, false);
+            m_GameSpriteAnimated.Initialize(GameConstants.MineExplosion, animations, true, false);
             InitSpawnSFXPlayer(ref sfxSpawn, GameConstants.sndMineExplosion, false, this);
             // The shared spawn sound allows 15 instances so several explosions can play at once.
             sfxSpawn.SetInstanceCount(15);

@@ -14,12 +14,12 @@ namespace Telbemex.GameObjects.Powerups
 
         public override void InitializePowerup(Vector2 vInitialPos, GameMap theMap)
         {
-            AnimInfo[] animSpaceBot = new AnimInfo[1];
+            AnimInfo[] animations = new AnimInfo[1];
             // One 48x16 strip of 16x16 frames gives three frames.
-            animSpaceBot[0].Initialize(new Rectangle(0, 0, 48, 16), 16, 16, 1.0f);
+            animations[0].Initialize(new Rectangle(0, 0, 48, 16), 16, 16, 1.0f);
 
             m_GameSpriteAnimated = new GameSpriteAnimated();
-            m_GameSpriteAnimated.Initialize(GameConstants.BlueBullPowerupPath, animSpaceBot, false, false);
+            m_GameSpriteAnimated.Initialize(GameConstants.BlueBullPowerupPath, animations, false, false);
 
             m_fSpeed = 0.8f;
 
@@ -55,8 +55,8 @@ namespace Telbemex.GameObjects.Powerups
             gObj.AddEnergy(100);
             // Throws InvalidCastException if anything other than a TelbemexCharacter picks this
             // up.
-            TelbemexCharacter kCharacter = (TelbemexCharacter)gObj;
-            kCharacter.m_nScore += 10;
+            TelbemexCharacter hero = (TelbemexCharacter)gObj;
+            hero.m_nScore += 10;
             
             m_bDead = true;
         }

@@ -77,8 +77,8 @@ namespace Telbemex.GameObjects.Powerups
             gObj.AddEnergy(20);
 
             // The cast throws InvalidCastException if the picker is not a TelbemexCharacter.
-            TelbemexCharacter kc = (TelbemexCharacter)gObj;
-            kc.m_nScore += 100;
+            TelbemexCharacter hero = (TelbemexCharacter)gObj;
+            hero.m_nScore += 100;
 
             m_bDead = true;
         }

@@ -77,8 +77,8 @@ namespace Telbemex.GameObjects.Powerups
 		public override void ApplyPowerupEffect( GameObject gObj )
 		{
 			// The cast throws unless the collector is a TelbemexCharacter.
-			TelbemexCharacter g = (TelbemexCharacter) gObj;
-            g.m_ablities.GivePoint( );
+			TelbemexCharacter hero = (TelbemexCharacter) gObj;
+            hero.m_abilities.GivePoint( );
             sfxUsed.PlaySound();
             m_bDead = true;
 		}

@@ -26,10 +26,10 @@ namespace Telbemex.Levels.Chapter1
             m_Map.SetMapSprites(GameConstants.Level1Background, GameConstants.Level1Foreground);
 
             //create the objects for this level
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
             // The flag is static, so the PlusOne powerup drops only the first time this level is
             // played while the process is running.
             if(!bDropPlusOne)

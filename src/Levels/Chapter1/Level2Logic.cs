@@ -22,10 +22,10 @@ namespace Telbemex.Levels.Chapter1 {
             m_Map.SetMapSprites(GameConstants.Level1Background, GameConstants.Level1Foreground);
             // Four Johnny5 units are placed at start; m_nEnemiesAlive and m_nEnemiesThisRound are
             // both set to 4 below to match.
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
 
             
             m_Map.m_bShowHUD = true;

@@ -26,12 +26,12 @@ namespace Telbemex.Levels.Chapter1
             //MAP INITIALIZE
             m_Map.SetMapSprites(GameConstants.Level1Background, GameConstants.Level1Foreground);
 
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
             // Four robots are placed at start, matching m_nEnemiesAlive and m_nEnemiesThisRound
             // below.
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
 
             m_Map.m_bShowHUD = true;
 

@@ -25,13 +25,13 @@ namespace Telbemex.Levels.Chapter1
             m_Map.SetMapSprites(GameConstants.Level1Background,
                                 GameConstants.Level1Foreground);
 
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(),
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(),
                                         m_Map)); 
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(),
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(),
                                         m_Map));
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(),
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(),
                                         m_Map));
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(),
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(),
                                         m_Map));
             m_Map.m_bShowHUD = true;
             // The counters must match the four enemies added above, or the wave threshold check

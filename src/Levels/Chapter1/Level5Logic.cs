@@ -18,7 +18,7 @@ namespace Telbemex.Levels.Chapter1
         public override void Initialize()
         {
             m_Map.SetMapSprites(GameConstants.Level1Background, GameConstants.Level1Foreground);
-            boss = new RobotBoss(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map, this);
+            boss = new RobotBoss(m_Map.GenerateSpawnAroundPlayer(), m_Map, this);
             m_Map.AddObject(boss);
             m_Map.m_bShowHUD = true;
             m_nMaxWaves = 1;

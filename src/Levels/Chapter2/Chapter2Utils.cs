@@ -109,43 +109,43 @@ namespace Telbemex.Levels.Chapter2
             // Divided as integers before conversion, e.g. 520 / 5 gives a spacing of 104.
             float spacing = nLength / nNumPerSpawn;
 
-            for (int i1 = 0; i1 < lvlLogic.m_nMaxSpawnPointsThisRound; i1++)
+            for (int i = 0; i < lvlLogic.m_nMaxSpawnPointsThisRound; i++)
             {
                 // Pick spawn locations
-                int i = lvlLogic.m_randomGen.Next(SpawnPoints);
+                int nSpawnPoint = lvlLogic.m_randomGen.Next(SpawnPoints);
                 // The offset restarts for each spawn point, so in line mode every group lies over
                 // the same line positions.
                 float offset = 0.0f;
 
-                for (int i2 = 0; i2 < nNumPerSpawn; i2++)
+                for (int j = 0; j < nNumPerSpawn; j++)
                 {
                     // Jitter of 0 to 39 on each axis, applied only to point spawns.
                     GameConstants.vTemp.X = lvlLogic.m_randomGen.Next(40);
                     GameConstants.vTemp.Y = lvlLogic.m_randomGen.Next(40);
 
-                    GameObject temp;
+                    GameObject spider;
                     if (bUseLine)
                     {
                         if (bTop)
                         {
-                            temp = new MiniSpider(vTop + vDirection * offset,
+                            spider = new MiniSpider(vTop + vDirection * offset,
                             lvlLogic.m_Map);
                         }
                         else
                         {
-                            temp = new MiniSpider(vBottom + vDirection * offset,
+                            spider = new MiniSpider(vBottom + vDirection * offset,
                                 lvlLogic.m_Map);
                         }
                         offset += spacing;
                     }
                     else
-                        temp = new MiniSpider(vChapter2SpawnPoints[i] +
+                        spider = new MiniSpider(vChapter2SpawnPoints[nSpawnPoint] +
                             GameConstants.vTemp, lvlLogic.m_Map);
 
                     if (bIncSpeed)
-                        temp.m_fSpeed = fAmt + (float)lvlLogic.m_randomGen.NextDouble();
+                        spider.m_fSpeed = fAmt + (float)lvlLogic.m_randomGen.NextDouble();
 
-                    lvlLogic.m_Map.AddObject(temp);
+                    lvlLogic.m_Map.AddObject(spider);
 
                     nSpawnCount++;
                 }
@@ -155,7 +155,7 @@ namespace Telbemex.Levels.Chapter2
                 {
                     // One mega spider per spawn point, placed at the point without jitter.
                     lvlLogic.m_Map.AddObject(
-                        new MegaSpider(vChapter2SpawnPoints[i], lvlLogic.m_Map));
+                        new MegaSpider(vChapter2SpawnPoints[nSpawnPoint], lvlLogic.m_Map));
                     nSpawnCount++;
                 }
             }
@@ -188,43 +188,43 @@ namespace Telbemex.Levels.Chapter2
 
             float spacing = nLength / nNumPerSpawn;
 
-            for (int i1 = 0; i1 < lvlLogic.m_nMaxSpawnPointsThisRound; i1++)
+            for (int i = 0; i < lvlLogic.m_nMaxSpawnPointsThisRound; i++)
             {
                 // Pick spawn locations
-                int i = lvlLogic.m_randomGen.Next(SpawnPoints);
+                int nSpawnPoint = lvlLogic.m_randomGen.Next(SpawnPoints);
                 float offset = 0.0f;
 
-                for (int i2 = 0; i2 < nNumPerSpawn; i2++)
+                for (int j = 0; j < nNumPerSpawn; j++)
                 {
                     GameConstants.vTemp.X = lvlLogic.m_randomGen.Next(40);
                     GameConstants.vTemp.Y = lvlLogic.m_randomGen.Next(40);
 
-                    GameObject temp;
+                    GameObject spider;
                     if (bUseLine)
                     {
                         if (bTop)
                         {
-                            temp = new MiniSpider(vTop + vDirection * offset,
+                            spider = new MiniSpider(vTop + vDirection * offset,
                             lvlLogic.m_Map);
                         }
                         else
                         {
-                            temp = new MiniSpider(vBottom + vDirection * offset,
+                            spider = new MiniSpider(vBottom + vDirection * offset,
                                 lvlLogic.m_Map);
                         }
                         offset += spacing;
                     }
                     else
-                        temp = new MiniSpider(vChapter2SpawnPoints[i] +
+                        spider = new MiniSpider(vChapter2SpawnPoints[nSpawnPoint] +
                             GameConstants.vTemp, lvlLogic.m_Map);
 
                     if (bIncSpeed)
-                        temp.m_fSpeed = fAmt + (float)lvlLogic.m_randomGen.NextDouble();
+                        spider.m_fSpeed = fAmt + (float)lvlLogic.m_randomGen.NextDouble();
 
-                    temp.m_nHealth += HealthMod;
-                    temp.m_nMaxHealth += HealthMod;
+                    spider.m_nHealth += HealthMod;
+                    spider.m_nMaxHealth += HealthMod;
 
-                    lvlLogic.m_Map.AddObject(temp);
+                    lvlLogic.m_Map.AddObject(spider);
 
                     nSpawnCount++;
                 }
@@ -233,7 +233,7 @@ namespace Telbemex.Levels.Chapter2
                 if (bSpawnMegas)
                 {
                     lvlLogic.m_Map.AddObject(
-                        new MegaSpider(vChapter2SpawnPoints[i], lvlLogic.m_Map));
+                        new MegaSpider(vChapter2SpawnPoints[nSpawnPoint], lvlLogic.m_Map));
                     nSpawnCount++;
                 }
             }

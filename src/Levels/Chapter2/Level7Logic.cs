@@ -41,7 +41,7 @@ namespace Telbemex.Levels.Chapter2
             //spiders 
             for (int i = 0; i < m_nEnemiesAlive; i++)
             {
-                m_Map.AddObject(new MiniSpider(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
+                m_Map.AddObject(new MiniSpider(m_Map.GenerateSpawnAroundPlayer(), m_Map));
             }
 
             m_Map.m_bShowHUD = true;

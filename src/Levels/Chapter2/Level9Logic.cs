@@ -36,7 +36,7 @@ namespace Telbemex.Levels.Chapter2
 
             for (int idx = 0; idx < m_nEnemiesAlive; idx++)
             {
-                m_Map.AddObject(new MiniSpider(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
+                m_Map.AddObject(new MiniSpider(m_Map.GenerateSpawnAroundPlayer(), m_Map));
             }
 
             m_Map.m_bShowHUD = true;

@@ -45,7 +45,7 @@ namespace Telbemex.Levels.Chapter3
 
             for (int i = 0; i < nBigAmt; i++)
             {
-                GameObject gObj = new BigSkeleton(lvlLogic.m_Map.GeneranetSpawnAroundPtPlayer(), lvlLogic.m_Map);
+                GameObject gObj = new BigSkeleton(lvlLogic.m_Map.GenerateSpawnAroundPlayer(), lvlLogic.m_Map);
                 // Extra speed lies in [0, 0.5 / fAmt), so a smaller fAmt gives faster big
                 // skeletons; with fAmt 2 up to 0.25 is added.
                 gObj.m_fSpeed = GameConstants.BigSkeletonBaseSpeed + (float)(lvlLogic.m_randomGen.NextDouble() / 2d / fAmt);
@@ -56,7 +56,7 @@ namespace Telbemex.Levels.Chapter3
 
             if (bBats)
             {
-                lvlLogic.m_Map.AddObject(new TheBat(lvlLogic.m_Map.GeneranetSpawnAroundPtPlayer(), lvlLogic.m_Map));
+                lvlLogic.m_Map.AddObject(new TheBat(lvlLogic.m_Map.GenerateSpawnAroundPlayer(), lvlLogic.m_Map));
                 nSpawned++;
             }
 
@@ -83,13 +83,13 @@ namespace Telbemex.Levels.Chapter3
                 vSpawnPoint = vModFromPoint + lvlLogic.m_Map.m_mHero.m_vPosition;
 
                 // Health and max health both get HealthMod so the skeleton starts at full health.
-                GameObject temp = new Skeleton(vSpawnPoint,
+                GameObject skeleton = new Skeleton(vSpawnPoint,
                     lvlLogic.m_Map);
 
-                temp.m_nHealth += HealthMod;
-                temp.m_nMaxHealth += HealthMod;
+                skeleton.m_nHealth += HealthMod;
+                skeleton.m_nMaxHealth += HealthMod;
 
-                lvlLogic.m_Map.AddObject(temp);
+                lvlLogic.m_Map.AddObject(skeleton);
 
                 nSpawned++;
             }
@@ -99,7 +99,7 @@ namespace Telbemex.Levels.Chapter3
                 for (int i = 0; i < nBigAmt; i++)
                 {
                     GameObject gObj = new BigSkeleton(
-                        lvlLogic.m_Map.GeneranetSpawnAroundPtPlayer(),
+                        lvlLogic.m_Map.GenerateSpawnAroundPlayer(),
                         lvlLogic.m_Map);
 
                     gObj.m_fSpeed = GameConstants.BigSkeletonBaseSpeed;
@@ -113,7 +113,7 @@ namespace Telbemex.Levels.Chapter3
 
             if (bBats)
             {
-                lvlLogic.m_Map.AddObject(new TheBat(lvlLogic.m_Map.GeneranetSpawnAroundPtPlayer(), lvlLogic.m_Map));
+                lvlLogic.m_Map.AddObject(new TheBat(lvlLogic.m_Map.GenerateSpawnAroundPlayer(), lvlLogic.m_Map));
                 nSpawned++;
             }
 

@@ -23,10 +23,10 @@ namespace Telbemex.Levels.Chapter3
             m_Map.SetMapSprites(GameConstants.Level11Background, GameConstants.Level11Foreground);
 
             // Four skeletons start the level, matching m_nEnemiesAlive of 4.
-            m_Map.AddObject(new Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
+            m_Map.AddObject(new Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
 
             m_Map.m_bShowHUD = true;
 

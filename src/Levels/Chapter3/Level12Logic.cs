@@ -16,10 +16,10 @@ namespace Telbemex.Levels.Chapter3 {
 
             // Four skeletons are placed before the first wave; m_nEnemiesAlive and
             // m_nEnemiesThisRound below must stay equal to this count.
-            m_Map.AddObject(new Telbemex.GameObjects.Chapter3Enemies.Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Telbemex.GameObjects.Chapter3Enemies.Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Telbemex.GameObjects.Chapter3Enemies.Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Telbemex.GameObjects.Chapter3Enemies.Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
+            m_Map.AddObject(new Telbemex.GameObjects.Chapter3Enemies.Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Telbemex.GameObjects.Chapter3Enemies.Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Telbemex.GameObjects.Chapter3Enemies.Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Telbemex.GameObjects.Chapter3Enemies.Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
 
 
             m_Map.m_bShowHUD = true;

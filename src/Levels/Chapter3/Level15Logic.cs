@@ -27,7 +27,7 @@ namespace Telbemex.Levels.Chapter3
         {
             m_Map.SetMapSprites(GameConstants.Level11Background, GameConstants.Level11Foreground);
 
-            m_boss = new Telbemex.GameObjects.Chapter3Enemies.Death(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map);
+            m_boss = new Telbemex.GameObjects.Chapter3Enemies.Death(m_Map.GenerateSpawnAroundPlayer(), m_Map);
             m_Map.AddObject(m_boss);
 
             m_Map.m_bShowHUD = true;

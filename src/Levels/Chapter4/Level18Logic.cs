@@ -20,11 +20,11 @@ namespace Telbemex.Levels.Chapter4
             m_Map.SetMapSprites(GameConstants.Level16Background, GameConstants.Level16Foreground);
             // Four skeletons and a worm are placed directly, matching m_nEnemiesAlive and
             // m_nEnemiesThisRound set below.
-            m_Map.AddObject(new Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Worm(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
+            m_Map.AddObject(new Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Worm(m_Map.GenerateSpawnAroundPlayer(), m_Map));
             m_Map.m_bShowHUD = true;
             m_nMaxWaves = 8;
             m_nCurrentWave = 0;

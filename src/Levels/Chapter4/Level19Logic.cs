@@ -18,11 +18,11 @@ namespace Telbemex.Levels.Chapter4
         {
             m_Map.SetMapSprites(GameConstants.Level16Background, GameConstants.Level16Foreground);
 
-            m_Map.AddObject(new GameObjects.Chapter3Enemies.Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new GameObjects.Chapter3Enemies.Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new GameObjects.Chapter3Enemies.Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new GameObjects.Chapter3Enemies.Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new GameObjects.Chapter4Enemies.Worm(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
+            m_Map.AddObject(new GameObjects.Chapter3Enemies.Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new GameObjects.Chapter3Enemies.Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new GameObjects.Chapter3Enemies.Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new GameObjects.Chapter3Enemies.Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new GameObjects.Chapter4Enemies.Worm(m_Map.GenerateSpawnAroundPlayer(), m_Map));
 
             m_Map.m_bShowHUD = true;
 

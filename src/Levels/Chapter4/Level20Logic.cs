@@ -22,10 +22,10 @@ namespace Telbemex.Levels.Chapter4
         {
             m_Map.SetMapSprites(GameConstants.Level16Background, GameConstants.Level16Foreground);
 
-            m_Map.AddObject(new Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
+            m_Map.AddObject(new Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map));
 
             theClown = new BigBadClown(new Vector2(200, 240), m_Map);
             m_Map.AddObject(theClown);
@@ -67,17 +67,17 @@ namespace Telbemex.Levels.Chapter4
 
                     for (int i = 0; i < m_nEnemiesThisRound; i++)
                     {
-                        GameObject tmp = null;
-                        // Next(3) returns 0 to 2, so exactly one branch always assigns tmp.
+                        GameObject enemy = null;
+                        // Next(3) returns 0 to 2, so exactly one branch always assigns enemy.
                         int nWhich = m_randomGen.Next(3);
 
                         if (nWhich == 0)
-                            tmp = new Skeleton(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map);
+                            enemy = new Skeleton(m_Map.GenerateSpawnAroundPlayer(), m_Map);
                         if (nWhich == 1)
-                            tmp = new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map);
+                            enemy = new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map);
                         if (nWhich == 2)
-                            tmp = new MiniSpider(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map);
-                        m_Map.AddObject(tmp);
+                            enemy = new MiniSpider(m_Map.GenerateSpawnAroundPlayer(), m_Map);
+                        m_Map.AddObject(enemy);
                     }
                 }
             }

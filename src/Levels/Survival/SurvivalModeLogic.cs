@@ -63,11 +63,11 @@ namespace Telbemex.Levels.Survival
             }
             // Four Johnny5 and one Worm form the opening wave, which matches the count of 5 set in
             // m_nEnemiesAlive below.
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Johnny5(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-            m_Map.AddObject(new Worm(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Johnny5(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+            m_Map.AddObject(new Worm(m_Map.GenerateSpawnAroundPlayer(), m_Map));
 
             m_Map.m_bShowHUD = true;
 
@@ -94,11 +94,11 @@ namespace Telbemex.Levels.Survival
 
             // Three PlusOne pickups are placed only if the hero has no ability points allocated
             // yet.
-            if (m_Map.m_mHero.m_ablities.PointsAllocated() <= 0)
+            if (m_Map.m_mHero.m_abilities.PointsAllocated() <= 0)
             {
-                m_Map.AddPowerupObject(new PlusOne(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-                m_Map.AddPowerupObject(new PlusOne(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
-                m_Map.AddPowerupObject(new PlusOne(m_Map.GeneranetSpawnAroundPtPlayer(), m_Map));
+                m_Map.AddPowerupObject(new PlusOne(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+                m_Map.AddPowerupObject(new PlusOne(m_Map.GenerateSpawnAroundPlayer(), m_Map));
+                m_Map.AddPowerupObject(new PlusOne(m_Map.GenerateSpawnAroundPlayer(), m_Map));
             }
 
             // m_nCurrentWave is assigned again after base.Initialize, which overwrites the 0 set
@@ -149,7 +149,7 @@ namespace Telbemex.Levels.Survival
                 // The spawn helpers read m_nEnemiesPerWave, so it is set for the call only and
                 // restored afterwards. At this point the helpers receive the number killed from
                 // the last round. Example: 12 this round and 3 alive gives 9.
-                int nTempEmeiesPerWave = m_nEnemiesPerWave;
+                int nSavedEnemiesPerWave = m_nEnemiesPerWave;
                 m_nEnemiesPerWave = m_nEnemiesThisRound - m_nEnemiesAlive;
                 switch (nType)
                 {
@@ -170,7 +170,7 @@ namespace Telbemex.Levels.Survival
                     default:
                         break;
                 }
-                m_nEnemiesPerWave = nTempEmeiesPerWave;
+                m_nEnemiesPerWave = nSavedEnemiesPerWave;
 
                 fReqAmt += 0.05f;
                 fSpawnTime = fDefaultSpawnTime;

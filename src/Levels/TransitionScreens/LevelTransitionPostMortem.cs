@@ -38,7 +38,7 @@ namespace Telbemex.Levels.TransitionScreens
         private int nComboTD;
         private int nHitTD;
         private int nScoreTD;
-        private int nBonudTD;
+        private int nBonusTD;
         private int nTotalTD;
         private int nShowingFields;
         private float fFieldTimer;
@@ -177,11 +177,11 @@ namespace Telbemex.Levels.TransitionScreens
 
             if (nShowingFields == 4)
             {
-                nBonudTD = (int)(m_Map.m_stTracker.nBonusThisLevel * fFieldTimer);
+                nBonusTD = (int)(m_Map.m_stTracker.nBonusThisLevel * fFieldTimer);
             }
             else if (nShowingFields > 4)
             {
-                nBonudTD = m_Map.m_stTracker.nBonusThisLevel;
+                nBonusTD = m_Map.m_stTracker.nBonusThisLevel;
             }
 
             if (nShowingFields == 5)
@@ -224,7 +224,7 @@ namespace Telbemex.Levels.TransitionScreens
 
             if (nShowingFields >= 4)
             {
-                spBatch.DrawString(m_hudFont, nBonudTD.ToString(), vBonusScore, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0.5f);
+                spBatch.DrawString(m_hudFont, nBonusTD.ToString(), vBonusScore, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0.5f);
             }
 
             if (nShowingFields >= 5)

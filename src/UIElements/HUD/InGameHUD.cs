@@ -36,8 +36,8 @@ namespace Telbemex.UIElements.HUD
         private float m_fAlphaOutTime;
 
         private Rectangle m_rcDestHealthBar;        //Definition of where we will place at on the screen
-        private Rectangle m_rcSourcHealthBar;        //Definition for source mask
-        private Rectangle m_rcSourcHealthBarBackground; //Defines the mask used for the background of the health bar
+        private Rectangle m_rcSourceHealthBar;        //Definition for source mask
+        private Rectangle m_rcSourceHealthBarBackground; //Defines the mask used for the background of the health bar
         private Rectangle m_rcDestEnergyBar;         //Definition of where we will place at on the screen
         private Rectangle m_rcSourceEnergyBar;      //Definition for source mask
         private Rectangle m_rcSourceEnergyBarBackground; //Defines the mask used for the background of the energy bar
@@ -157,8 +157,8 @@ namespace Telbemex.UIElements.HUD
             m_vScorePositionCurrent = new Vector2(fHealthbarX, fHealthbarY + HPTOS_OFFSET);
 
             //Now populate the source rects
-            m_rcSourcHealthBarBackground =  new Rectangle(0,45,m_sHealthBar.Sprite.Width, 44);
-            m_rcSourcHealthBar =  new Rectangle(0,0,m_sHealthBar.Sprite.Width, 44);
+            m_rcSourceHealthBarBackground =  new Rectangle(0,45,m_sHealthBar.Sprite.Width, 44);
+            m_rcSourceHealthBar =  new Rectangle(0,0,m_sHealthBar.Sprite.Width, 44);
             m_rcSourceEnergyBar = new Rectangle(0,0,m_sHealthBar.Sprite.Width, 44);
             m_rcSourceEnergyBarBackground = new Rectangle(0,45,m_sHealthBar.Sprite.Width, 44);
 
@@ -339,28 +339,28 @@ namespace Telbemex.UIElements.HUD
 
             //draw the backround of the red bar
             float fRotation = 0.0f;
-            int nDestionationWidth = m_rcDestHealthBar.Width;
+            int nDestinationWidth = m_rcDestHealthBar.Width;
             // The red fill is narrowed to the health fraction, for example 30/100 of 100 px gives
             // 30 px. The full width is put back before the outline is drawn. A max health of zero
             // gives a float infinity or NaN before the int cast.
-            m_rcDestHealthBar.Width = (int)((int)nDestionationWidth * ((float)m_trackedObject.m_nHealth/(float)m_trackedObject.m_nMaxHealth));
-            spriteBatch.Draw(m_sHealthBar.Sprite,m_rcDestHealthBar,m_rcSourcHealthBarBackground,m_colRGBHealthColor,MathHelper.ToRadians(fRotation), new Vector2(0f,0f), SpriteEffects.None,0.5f);
+            m_rcDestHealthBar.Width = (int)((int)nDestinationWidth * ((float)m_trackedObject.m_nHealth/(float)m_trackedObject.m_nMaxHealth));
+            spriteBatch.Draw(m_sHealthBar.Sprite,m_rcDestHealthBar,m_rcSourceHealthBarBackground,m_colRGBHealthColor,MathHelper.ToRadians(fRotation), new Vector2(0f,0f), SpriteEffects.None,0.5f);
 
             //draw the over local
-            m_rcDestHealthBar.Width = nDestionationWidth;
+            m_rcDestHealthBar.Width = nDestinationWidth;
             // The white overlay always draws at full width, so it frames the whole bar whatever
             // the health.
-            spriteBatch.Draw(m_sHealthBar.Sprite, m_rcDestHealthBar, m_rcSourcHealthBar, m_colBackgroundColor, MathHelper.ToRadians(fRotation), new Vector2(0f, 0f), SpriteEffects.None, 0.5f);
+            spriteBatch.Draw(m_sHealthBar.Sprite, m_rcDestHealthBar, m_rcSourceHealthBar, m_colBackgroundColor, MathHelper.ToRadians(fRotation), new Vector2(0f, 0f), SpriteEffects.None, 0.5f);
 
             //draw the backround of the yellow bar
 
-            nDestionationWidth = m_rcDestEnergyBar.Width;
+            nDestinationWidth = m_rcDestEnergyBar.Width;
             // Works the same way as the health bar, but uses the energy fraction.
-            m_rcDestEnergyBar.Width = (int)((int)nDestionationWidth * ((float)m_trackedObject.m_nEnergy/(float)m_trackedObject.m_nMaxEnergy));
+            m_rcDestEnergyBar.Width = (int)((int)nDestinationWidth * ((float)m_trackedObject.m_nEnergy/(float)m_trackedObject.m_nMaxEnergy));
             spriteBatch.Draw(m_sEnergyBar.Sprite,m_rcDestEnergyBar,m_rcSourceEnergyBarBackground,m_colRGBEnergyColor,MathHelper.ToRadians(fRotation),new Vector2(0f,0f),SpriteEffects.None,0.5f);
 
             //draw the over local
-            m_rcDestEnergyBar.Width = nDestionationWidth;
+            m_rcDestEnergyBar.Width = nDestinationWidth;
             spriteBatch.Draw(m_sEnergyBar.Sprite, m_rcDestEnergyBar, m_rcSourceEnergyBar, m_colBackgroundColor, MathHelper.ToRadians(fRotation), new Vector2(0f, 0f), SpriteEffects.None, 0.5f);
 
             //Draw the boss HP bar.
@@ -381,11 +381,11 @@ namespace Telbemex.UIElements.HUD
                 Color cRGBBackground = m_colBackgroundColor;
                 cRGBHealthBar.A = nBossHealthAlpha;
                 cRGBBackground.A = nBossHealthAlpha;
-                spriteBatch.Draw(m_sHealthBar.Sprite, m_rcBossRect, m_rcSourcHealthBarBackground, cRGBHealthBar, MathHelper.ToRadians(fRotation), new Vector2(0f, 0f), SpriteEffects.None, 0.5f);
+                spriteBatch.Draw(m_sHealthBar.Sprite, m_rcBossRect, m_rcSourceHealthBarBackground, cRGBHealthBar, MathHelper.ToRadians(fRotation), new Vector2(0f, 0f), SpriteEffects.None, 0.5f);
 
                 //draw the over local
                 m_rcBossRect.Width = nBossBarWidth;
-                spriteBatch.Draw(m_sHealthBar.Sprite, m_rcBossRect, m_rcSourcHealthBar, cRGBBackground, MathHelper.ToRadians(fRotation), new Vector2(0f, 0f), SpriteEffects.None, 0.5f);
+                spriteBatch.Draw(m_sHealthBar.Sprite, m_rcBossRect, m_rcSourceHealthBar, cRGBBackground, MathHelper.ToRadians(fRotation), new Vector2(0f, 0f), SpriteEffects.None, 0.5f);
 
             }
 

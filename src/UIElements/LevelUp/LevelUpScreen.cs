@@ -87,7 +87,7 @@ namespace Telbemex.UIElements.LevelUp
             Program.theGame.GameInput.DisableWithTimeout(0.5f);
 
             //copy over the hero's abilities
-            abilities = new GameObjects.Hero.AbilityAlloc(m_Map.m_mHero.m_ablities);
+            abilities = new GameObjects.Hero.AbilityAlloc(m_Map.m_mHero.m_abilities);
         }
 
         public bool Run(GameTime gameTime)
@@ -154,13 +154,13 @@ namespace Telbemex.UIElements.LevelUp
                     case "accept":
                         // Accept hands the working copy to the hero and applies it; returning
                         // false tells the caller the screen is finished.
-                        m_Map.m_mHero.m_ablities = abilities;
+                        m_Map.m_mHero.m_abilities = abilities;
                         m_Map.m_mHero.ApplyAbilities();
                         return false;
                     case "undo":
                         // Undo makes a fresh copy of the hero's current abilities, dropping every
                         // point spent since the last accept.
-                        abilities = new GameObjects.Hero.AbilityAlloc(m_Map.m_mHero.m_ablities);
+                        abilities = new GameObjects.Hero.AbilityAlloc(m_Map.m_mHero.m_abilities);
                         break;
                     default:
                         break;
