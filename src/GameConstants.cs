@@ -17,9 +17,7 @@ namespace Telbemex
         public enum ITEM_TYPES { LandMines, AcidSpill, Bots};
 
         /// <summary>
-        /// Ammo cost of one shot per weapon. Shotgun and Rocket share the value 7, and FlameThrower
-        /// and Laser share 2, so turning one of those numbers back into a name cannot tell the two
-        /// weapons apart.
+        /// Ammo cost of one shot per weapon.
         /// </summary>
         public enum AMMO_USED_BY
         {
@@ -36,8 +34,7 @@ namespace Telbemex
         };
 
         /// <summary>
-        /// Chapter tags and ability tags are plain strings. The code that reads them matches the
-        /// exact text, so renaming one means changing every place that compares against it.
+        /// Tags of the chapter select and level-up buttons.
         /// </summary>
         public const string Chapter1Tag = "chp1";
         public const string Chapter2Tag = "chp2";

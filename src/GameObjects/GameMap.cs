@@ -349,7 +349,7 @@ namespace Telbemex.GameObjects
                 m_mHero.m_SpawningAnimation.GetCurrentSeq().m_nCurrentFrame = 0;
                 
 
-                m_mHero.m_GameSpriteAnimated.SetAnimTo(0);
+                m_mHero.m_GameSpriteAnimated.SetAnimTo((int)GameConstants.ANIM_POSITIONS.WALKING_DOWN);
 
                 //Add the hero back in before we reinit.
                 //If we dont do this, we reinit before the object is added again.

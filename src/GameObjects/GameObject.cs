@@ -239,8 +239,7 @@ namespace Telbemex.GameObjects
             {
                 if( m_bHasDeathAnim == true )
                 {
-                    // Sequence 4 is the death sequence; the walking sequences are 0 to 3.
-                    m_GameSpriteAnimated.SetAnimTo( 4 );
+                    m_GameSpriteAnimated.SetAnimTo( (int)GameConstants.ANIM_POSITIONS.DEAD );
                     m_bMoving = false;
 
                     // When the last death frame is reached the sequence stops and holds that frame
@@ -275,31 +274,31 @@ namespace Telbemex.GameObjects
                 if( m_vDirection.Length( ) != 0.0f )
                     m_vDirection.Normalize( );
 
-                // Any move with a horizontal part picks the right (3) or left (1) sequence; up (0)
-                // and down (2) are used only for purely vertical moves.
+                // Any move with a horizontal part picks the right or left sequence; down and up are
+                // used only for purely vertical moves.
                 if( m_vDirection.X > 0.0f && ( m_vDirection.Y > 0.0f || m_vDirection.Y < 0.0f ) )
                 {
-                    m_GameSpriteAnimated.SetAnimTo( 3 );
+                    m_GameSpriteAnimated.SetAnimTo( (int)GameConstants.ANIM_POSITIONS.WALKING_RIGHT );
                 }
                 else if( m_vDirection.X < 0.0f && ( m_vDirection.Y > 0.0f || m_vDirection.Y < 0.0f ) )
                 {
-                    m_GameSpriteAnimated.SetAnimTo( 1 );
+                    m_GameSpriteAnimated.SetAnimTo( (int)GameConstants.ANIM_POSITIONS.WALKING_LEFT );
                 }
                 else if( ( m_vDirection.X > 0.0f ) )
                 {
-                    m_GameSpriteAnimated.SetAnimTo( 3 );
+                    m_GameSpriteAnimated.SetAnimTo( (int)GameConstants.ANIM_POSITIONS.WALKING_RIGHT );
                 }
                 else if( ( m_vDirection.X < 0.0f ) )
                 {
-                    m_GameSpriteAnimated.SetAnimTo( 1 );
+                    m_GameSpriteAnimated.SetAnimTo( (int)GameConstants.ANIM_POSITIONS.WALKING_LEFT );
                 }
                 else if( ( m_vDirection.Y > 0.0f ) )
                 {
-                    m_GameSpriteAnimated.SetAnimTo( 0 );
+                    m_GameSpriteAnimated.SetAnimTo( (int)GameConstants.ANIM_POSITIONS.WALKING_DOWN );
                 }
                 else if( ( m_vDirection.Y < 0.0f ) )
                 {
-                    m_GameSpriteAnimated.SetAnimTo( 2 );
+                    m_GameSpriteAnimated.SetAnimTo( (int)GameConstants.ANIM_POSITIONS.WALKING_UP );
                 }
 
 

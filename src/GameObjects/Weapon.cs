@@ -197,18 +197,18 @@ namespace Telbemex.GameObjects
             switch (atType)
             {
                 case GameConstants.AMMO_TYPES.Pellet:
-                    return 1;
+                    return (int)GameConstants.AMMO_USED_BY.Pellet;
                 case GameConstants.AMMO_TYPES.Rocket:
-                    return 7;
+                    return (int)GameConstants.AMMO_USED_BY.Rocket;
                 case GameConstants.AMMO_TYPES.Shotgun:
-                    return 7;
+                    return (int)GameConstants.AMMO_USED_BY.Shotgun;
 
                 case GameConstants.AMMO_TYPES.Flame:
-                    return 2;
+                    return (int)GameConstants.AMMO_USED_BY.FlameThrower;
                 case GameConstants.AMMO_TYPES.Laser:
-                    return 2;
+                    return (int)GameConstants.AMMO_USED_BY.Laser;
                 case GameConstants.AMMO_TYPES.MachineGun:
-                    return 1;
+                    return (int)GameConstants.AMMO_USED_BY.MachineGun;
             }
 
             // Unlisted ammo types cost nothing unless the owner's GetAmmoUsed changes it.

@@ -111,16 +111,16 @@ namespace Telbemex.GameStates
                     int nWhichChapter = 1;
                     switch(chpSelect.strExitParam)
                     {
-                        case "chp1":
+                        case GameConstants.Chapter1Tag:
                             nWhichChapter = 1;
                             break;
-                        case "chp2":
+                        case GameConstants.Chapter2Tag:
                             nWhichChapter = 2;
                             break;
-                        case "chp3":
+                        case GameConstants.Chapter3Tag:
                             nWhichChapter = 3;
                             break;
-                        case "chp4":
+                        case GameConstants.Chapter4Tag:
                             nWhichChapter = 4;
                             break;
                     }

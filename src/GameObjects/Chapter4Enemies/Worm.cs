@@ -104,7 +104,7 @@ namespace Telbemex.GameObjects.Chapter4Enemies
 
             // The collision box is narrowed after base.Update sets it, fitted to the body in the
             // 128-pixel frame per facing.
-            if (m_GameSpriteAnimated.GetCurrentSeqNum() == 1)
+            if (m_GameSpriteAnimated.GetCurrentSeqNum() == (int)GameConstants.ANIM_POSITIONS.WALKING_LEFT)
             {
                 m_colRect.X += 20;
                 m_colRect.Y += 30;
@@ -113,7 +113,7 @@ namespace Telbemex.GameObjects.Chapter4Enemies
             }
 
 
-            if (m_GameSpriteAnimated.GetCurrentSeqNum() == 3)
+            if (m_GameSpriteAnimated.GetCurrentSeqNum() == (int)GameConstants.ANIM_POSITIONS.WALKING_RIGHT)
             {
                 m_colRect.X += 60;
                 m_colRect.Y += 30;
@@ -121,8 +121,8 @@ namespace Telbemex.GameObjects.Chapter4Enemies
                 m_colRect.Height = 100;
             }
 
-            if (m_GameSpriteAnimated.GetCurrentSeqNum() == 0 ||
-                m_GameSpriteAnimated.GetCurrentSeqNum() == 2)
+            if (m_GameSpriteAnimated.GetCurrentSeqNum() == (int)GameConstants.ANIM_POSITIONS.WALKING_DOWN ||
+                m_GameSpriteAnimated.GetCurrentSeqNum() == (int)GameConstants.ANIM_POSITIONS.WALKING_UP)
             {
                 m_colRect.X += 40;
                 m_colRect.Y += 30;

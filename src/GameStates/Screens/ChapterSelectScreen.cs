@@ -41,20 +41,20 @@ namespace Telbemex.GameStates.Screens
             
             m_buttonGroup = new UIButtonGroup(4);
 
-            UIButton chp1 = new UIButton("Chapter 1", spFont, vPos, sndButtonSelected, sndButtonPressed, "chp1");
+            UIButton chp1 = new UIButton("Chapter 1", spFont, vPos, sndButtonSelected, sndButtonPressed, GameConstants.Chapter1Tag);
             m_buttonGroup.AddButton(chp1);
             vPos.Y += 40;
-            UIButton chp2 = new UIButton("Chapter 2", spFont, vPos, sndButtonSelected, sndButtonPressed, "chp2");
+            UIButton chp2 = new UIButton("Chapter 2", spFont, vPos, sndButtonSelected, sndButtonPressed, GameConstants.Chapter2Tag);
             // Chapter n unlocks once LastChapterCompleted reaches n; chapter 1 is always open.
             chp2.bDisabled = Program.theGame.highScores.highScoreData.LastChapterCompleted < 2;
             m_buttonGroup.AddButton(chp2);
             vPos.Y += 40;
-            UIButton chp3 = new UIButton("Chapter 3", spFont, vPos, sndButtonSelected, sndButtonPressed, "chp3");
+            UIButton chp3 = new UIButton("Chapter 3", spFont, vPos, sndButtonSelected, sndButtonPressed, GameConstants.Chapter3Tag);
             // Chapters 3 and 4 also stay locked in the demo, whatever the save data says.
             chp3.bDisabled = Program.theGame.highScores.highScoreData.LastChapterCompleted < 3 || Program.theGame.IsDemo();
             m_buttonGroup.AddButton(chp3);
             vPos.Y += 40;
-            UIButton chp4 = new UIButton("Chapter 4", spFont, vPos, sndButtonSelected, sndButtonPressed, "chp4");
+            UIButton chp4 = new UIButton("Chapter 4", spFont, vPos, sndButtonSelected, sndButtonPressed, GameConstants.Chapter4Tag);
             chp4.bDisabled = Program.theGame.highScores.highScoreData.LastChapterCompleted < 4 || Program.theGame.IsDemo();
             m_buttonGroup.AddButton(chp4);
 
@@ -80,7 +80,7 @@ namespace Telbemex.GameStates.Screens
                 m_buttonGroup.SelectPrevious((float)(gTime.TotalGameTime.TotalSeconds));
             }
 
-            // The tag of the pressed button, such as "chp2", is what the caller reads to know
+            // The tag of the pressed button, such as Chapter2Tag, is what the caller reads to know
             // which chapter to start.
             if (m_buttonGroup.UiButtonCurrent.BPressed)
             {
@@ -98,19 +98,19 @@ namespace Telbemex.GameStates.Screens
             
             // The preview follows the highlighted button's tag; a tag not listed here shows no
             // preview.
-            if(m_buttonGroup.UiButtonCurrent.StrTag == "chp1")
+            if(m_buttonGroup.UiButtonCurrent.StrTag == GameConstants.Chapter1Tag)
             {
                 spBatch.Draw(m_chp1SS, vSSPos, Color.White);
             }
-            else if (m_buttonGroup.UiButtonCurrent.StrTag == "chp2")
+            else if (m_buttonGroup.UiButtonCurrent.StrTag == GameConstants.Chapter2Tag)
             {
                 spBatch.Draw(m_chp2SS, vSSPos, Color.White);
             }
-            else if (m_buttonGroup.UiButtonCurrent.StrTag == "chp3")
+            else if (m_buttonGroup.UiButtonCurrent.StrTag == GameConstants.Chapter3Tag)
             {
                 spBatch.Draw(m_chp3SS, vSSPos, Color.White);
             }
-            else if (m_buttonGroup.UiButtonCurrent.StrTag == "chp4")
+            else if (m_buttonGroup.UiButtonCurrent.StrTag == GameConstants.Chapter4Tag)
             {
                 spBatch.Draw(m_chp4SS, vSSPos, Color.White);
             }

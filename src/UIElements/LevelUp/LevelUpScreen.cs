@@ -43,27 +43,27 @@ namespace Telbemex.UIElements.LevelUp
             // The capacity of 7 covers the five ability buttons plus Accept and Undo.
             uiMenuButtons = new UIButtonGroup(7 /* each menu item + save and cancel */ );
             UIButton newButton = new UIButton("Weapons", sMenuItemFont, new Vector2(x, y),
-                sndButtonSelected, sndButtonPressed, "weapon");
+                sndButtonSelected, sndButtonPressed, GameConstants.AbilityWeapon);
             uiMenuButtons.AddButton(newButton);
             y += GameConstants.AbilityButtonHeightSpacing;
 
             newButton = new UIButton("Vitality", sMenuItemFont, new Vector2(x, y),
-                sndButtonSelected, sndButtonPressed, "vitality");
+                sndButtonSelected, sndButtonPressed, GameConstants.AbilityVitality);
             uiMenuButtons.AddButton(newButton);
             y += GameConstants.AbilityButtonHeightSpacing;
             
             newButton = new UIButton("Speed", sMenuItemFont, new Vector2(x, y),
-                sndButtonSelected, sndButtonPressed, "speed");
+                sndButtonSelected, sndButtonPressed, GameConstants.AbilitySpeed);
             uiMenuButtons.AddButton(newButton);
             y += GameConstants.AbilityButtonHeightSpacing;
 
             newButton = new UIButton("Health", sMenuItemFont, new Vector2(x, y),
-                sndButtonSelected, sndButtonPressed, "health");
+                sndButtonSelected, sndButtonPressed, GameConstants.AbilityHealth);
             uiMenuButtons.AddButton(newButton);
             y += GameConstants.AbilityButtonHeightSpacing;
 
             newButton = new UIButton("Physique", sMenuItemFont, new Vector2(x, y),
-                sndButtonSelected, sndButtonPressed, "physique");
+                sndButtonSelected, sndButtonPressed, GameConstants.AbilityPhysique);
             uiMenuButtons.AddButton(newButton);
             // Accept and Undo share one row 35 below the last ability button.
             y += 35;
@@ -72,14 +72,14 @@ namespace Telbemex.UIElements.LevelUp
                 new Vector2(
                     vBackgroundPosition.X + 100,
                     y),
-                sndButtonSelected, sndButtonPressed, "accept");
+                sndButtonSelected, sndButtonPressed, GameConstants.AcceptTag);
             uiMenuButtons.AddButton(newButton);
 
             newButton = new UIButton("Undo", sMenuItemFont,
                 new Vector2(
                     vBackgroundPosition.X + 200,
                     y),
-                sndButtonSelected, sndButtonPressed, "undo");
+                sndButtonSelected, sndButtonPressed, GameConstants.UndoTag);
             uiMenuButtons.AddButton(newButton);
 
             // Input is paused for half a second so the button press that opened this screen does
@@ -106,58 +106,58 @@ namespace Telbemex.UIElements.LevelUp
                 string strBtnCurrent = uiMenuButtons.UiButtonCurrent.StrTag;
                 switch (strBtnCurrent)
                 {
-                    case "weapon":
+                    case GameConstants.AbilityWeapon:
                         // Each ability rises by one per press only while points remain and the
                         // ability is below its cap: 10 for weapon, speed and physique, 5 for
                         // vitality and health.
                         if (abilities.HasPointsToAllocate() && abilities.nWeapon <
-                            10)
+                            GameObjects.Hero.AbilityAlloc.nMaxWeaponSkill)
                         {
                             abilities.nWeapon++;
                             abilities.nUnallocated--;
                         }
                         
                         break;
-                    case "vitality":
+                    case GameConstants.AbilityVitality:
                         if (abilities.HasPointsToAllocate() && abilities.nVitality <
-                            5)
+                            GameObjects.Hero.AbilityAlloc.nMaxVitality)
                         {
                             abilities.nVitality++;
                             abilities.nUnallocated--;
                         }
                         break;
-                    case "speed":
+                    case GameConstants.AbilitySpeed:
                         if (abilities.HasPointsToAllocate() && abilities.nSpeed <
-                            10)
+                            GameObjects.Hero.AbilityAlloc.nMaxSpeed)
                         {
                             abilities.nSpeed++;
                             abilities.nUnallocated--;
                         }
                         break;
-                    case "health":
+                    case GameConstants.AbilityHealth:
                         if(abilities.HasPointsToAllocate() && abilities.nHealth < 
-                            5)
+                            GameObjects.Hero.AbilityAlloc.nMaxHealth)
                         {
                             abilities.nHealth++;
                             abilities.nUnallocated--;
                         }
 
                         break;
-                    case "physique":
+                    case GameConstants.AbilityPhysique:
                         if (abilities.HasPointsToAllocate() && abilities.nPhysique <
-                            10)
+                            GameObjects.Hero.AbilityAlloc.nMaxPhysique)
                         {
                             abilities.nPhysique++;
                             abilities.nUnallocated--;
                         }
                         break;
-                    case "accept":
+                    case GameConstants.AcceptTag:
                         // Accept hands the working copy to the hero and applies it; returning
                         // false tells the caller the screen is finished.
                         m_Map.m_mHero.m_abilities = abilities;
                         m_Map.m_mHero.ApplyAbilities();
                         return false;
-                    case "undo":
+                    case GameConstants.UndoTag:
                         // Undo makes a fresh copy of the hero's current abilities, dropping every
                         // point spent since the last accept.
                         abilities = new GameObjects.Hero.AbilityAlloc(m_Map.m_mHero.m_abilities);
@@ -171,25 +171,25 @@ namespace Telbemex.UIElements.LevelUp
             // its last text for unknown tags.
             switch (uiMenuButtons.UiButtonCurrent.StrTag)
             {
-                case "weapon":
+                case GameConstants.AbilityWeapon:
                     strToolTip = "Increase the number of\nbullets fired and increase\nyour firing rate.";
                     break;
-                case "vitality":
+                case GameConstants.AbilityVitality:
                     strToolTip = "Increase your available\nenergy pool.";
                     break;
-                case "speed":
+                case GameConstants.AbilitySpeed:
                     strToolTip = "Increase your running speed.";
                     break;
-                case "health":
+                case GameConstants.AbilityHealth:
                     strToolTip = "Increase your total health.";
                     break;
-                case "physique":
+                case GameConstants.AbilityPhysique:
                     strToolTip = "Increase the damage\ndone when running into\nenemies.";
                     break;
-                case "accept":
+                case GameConstants.AcceptTag:
                     strToolTip = "Accept your changes.";
                     break;
-                case "undo":
+                case GameConstants.UndoTag:
                     strToolTip = "Undo your current point\nallocation.";
                     break;
                 default:
@@ -210,24 +210,23 @@ namespace Telbemex.UIElements.LevelUp
                 new Vector2(vBackgroundPosition.X + 204, 
                     120);
 
-            // The displayed maximums must stay in step with the caps checked in Run.
-            spriteBatch.DrawString(sMenuItemFont, abilities.nWeapon.ToString() + " of 10", vPosition, 
+            spriteBatch.DrawString(sMenuItemFont, abilities.nWeapon.ToString() + " of " + GameObjects.Hero.AbilityAlloc.nMaxWeaponSkill, vPosition, 
                 Color.White);
             vPosition.Y += GameConstants.AbilityButtonHeightSpacing;
 
-            spriteBatch.DrawString(sMenuItemFont, abilities.nVitality.ToString() + " of 5", vPosition, 
+            spriteBatch.DrawString(sMenuItemFont, abilities.nVitality.ToString() + " of " + GameObjects.Hero.AbilityAlloc.nMaxVitality, vPosition, 
                 Color.White);
             vPosition.Y += GameConstants.AbilityButtonHeightSpacing;
 
-            spriteBatch.DrawString(sMenuItemFont, abilities.nSpeed.ToString() + " of 10", vPosition, 
+            spriteBatch.DrawString(sMenuItemFont, abilities.nSpeed.ToString() + " of " + GameObjects.Hero.AbilityAlloc.nMaxSpeed, vPosition, 
                 Color.White);
             vPosition.Y += GameConstants.AbilityButtonHeightSpacing;
 
-            spriteBatch.DrawString(sMenuItemFont, abilities.nHealth.ToString() + " of 5", vPosition, 
+            spriteBatch.DrawString(sMenuItemFont, abilities.nHealth.ToString() + " of " + GameObjects.Hero.AbilityAlloc.nMaxHealth, vPosition, 
                 Color.White);
             vPosition.Y += GameConstants.AbilityButtonHeightSpacing;
 
-            spriteBatch.DrawString(sMenuItemFont, abilities.nPhysique.ToString() + " of 10", vPosition,
+            spriteBatch.DrawString(sMenuItemFont, abilities.nPhysique.ToString() + " of " + GameObjects.Hero.AbilityAlloc.nMaxPhysique, vPosition,
                 Color.White);
 
             // strToolTip stays null until Run has executed once, so the first Draw may skip the
