@@ -218,7 +218,7 @@ namespace Telbemex.Core
                 if (highScoreData.strNames[i] != null)
                 {
                     // draw the text
-                    spBatch.DrawString(spFont, highScoreData.strNames[i].ToString(),
+                    spBatch.DrawString(spFont, highScoreData.strNames[i],
                                        new Vector2(nTextPosX, nTextPosY),
                                        Color.White,
                                        0f,

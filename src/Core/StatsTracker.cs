@@ -89,7 +89,7 @@ namespace Telbemex.Core
             if (nShotsFiredThisLevel == 0)
                 return 0;
             // Integer percentage truncated toward zero, for example 2 hits from 3 shots gives 66.
-            return (int)((float)nHitsThisLevel / (float)nShotsFiredThisLevel * 100.0f);
+            return (int)((float)nHitsThisLevel / nShotsFiredThisLevel * 100.0f);
         }
     }
 }

@@ -38,15 +38,13 @@ namespace Telbemex.GameObjects
         {
             AnimInfo[] animDoorIdle = new AnimInfo[5];
 
+            // Each of the five rows holds four 64x64 frames.
             int nSquareFrame = 64;
-            // Equal to nSquareFrame, so each frame is a full 64x64 square; each of the five rows
-            // holds four frames.
-            int nSquareFrameHalf = nSquareFrame;
-            animDoorIdle[0].Initialize(new Rectangle(0, 0, nSquareFrame * 4, nSquareFrameHalf), nSquareFrame, nSquareFrameHalf, 0.5f);
-            animDoorIdle[1].Initialize(new Rectangle(0, nSquareFrame, nSquareFrame * 4, nSquareFrameHalf), nSquareFrame, nSquareFrameHalf, 0.6f);
-            animDoorIdle[2].Initialize(new Rectangle(0, nSquareFrame*2, nSquareFrame * 4, nSquareFrameHalf), nSquareFrame, nSquareFrameHalf, 0.5f);
-            animDoorIdle[3].Initialize(new Rectangle(0, nSquareFrame * 3, nSquareFrame * 4, nSquareFrameHalf), nSquareFrame, nSquareFrameHalf, 0.6f);
-            animDoorIdle[4].Initialize(new Rectangle(0, nSquareFrame * 4, nSquareFrame * 4, nSquareFrameHalf), nSquareFrame, nSquareFrameHalf, 0.7f);
+            animDoorIdle[0].Initialize(new Rectangle(0, 0, nSquareFrame * 4, nSquareFrame), nSquareFrame, nSquareFrame, 0.5f);
+            animDoorIdle[1].Initialize(new Rectangle(0, nSquareFrame, nSquareFrame * 4, nSquareFrame), nSquareFrame, nSquareFrame, 0.6f);
+            animDoorIdle[2].Initialize(new Rectangle(0, nSquareFrame*2, nSquareFrame * 4, nSquareFrame), nSquareFrame, nSquareFrame, 0.5f);
+            animDoorIdle[3].Initialize(new Rectangle(0, nSquareFrame * 3, nSquareFrame * 4, nSquareFrame), nSquareFrame, nSquareFrame, 0.6f);
+            animDoorIdle[4].Initialize(new Rectangle(0, nSquareFrame * 4, nSquareFrame * 4, nSquareFrame), nSquareFrame, nSquareFrame, 0.7f);
 
             m_GameSpriteAnimated = new GameSpriteAnimated();
             m_GameSpriteAnimated.Initialize(GameConstants.MegaSpiderSpriteSheet, animDoorIdle, true, true);

@@ -170,7 +170,7 @@ namespace Telbemex.GameObjects
                 else
                 {
                     // boss gets faster as health lowers
-                    m_fSpeed = (1f - (float)m_nHealth / (float)m_nMaxHealth) * 1f + 0.1f;
+                    m_fSpeed = (1f - (float)m_nHealth / m_nMaxHealth) * 1f + 0.1f;
                 }
 
                 // spawn more J5s

@@ -420,7 +420,7 @@ namespace Telbemex.GameObjects
 
                             // Facing is the vector from the hero to the cursor, so the hero
                             // position and mouse coordinates are treated as one coordinate space.
-                            Vector2 mousePos = new Vector2(mState.X, Mouse.GetState().Y);
+                            Vector2 mousePos = new Vector2(mState.X, mState.Y);
                             m_vDirectionFacing = mousePos - m_vPosition;
                             m_vDirectionFacing.Normalize();
                         }
@@ -512,7 +512,7 @@ namespace Telbemex.GameObjects
         {
             // Shake only when the hero's damage is above 2 and the other object is not a boss and
             // not dying.
-            if (gOther.m_bIsBoss == false && gOther.m_bDying == false && gOther.m_bDying == false && m_nDamageDone > 2)
+            if (gOther.m_bIsBoss == false && gOther.m_bDying == false && m_nDamageDone > 2)
             {
                 m_Map.AddShakeEffect(.1f);
             }
@@ -568,7 +568,7 @@ namespace Telbemex.GameObjects
                     // by ScoreIncAmt.
                     if (m_nScoreToNextPt >= m_nNextScoreNeeded)
                     {
-                        m_Map.AddPowerupObject(new PlusOne(new Vector2((float)(640f * 0.5), (float)(480.0 * 0.5)), m_Map));
+                        m_Map.AddPowerupObject(new PlusOne(new Vector2(320, 240), m_Map));
                         m_nScoreToNextPt = 0;
 
                         m_nNextScoreNeeded += GameConstants.ScoreIncAmt;
@@ -587,11 +587,10 @@ namespace Telbemex.GameObjects
                             float fLast = 0.0f;
                             foreach (float fCTime in m_lstKillCnt)
                             {
-                                float v = (float)fCTime;
                                 if (fLast == 0)
-                                    fLast = v;
+                                    fLast = fCTime;
                                 else
-                                    fDelta = v - fLast;
+                                    fDelta = fCTime - fLast;
                             }
 
                             if (fDelta < m_fComboTime)

@@ -101,11 +101,10 @@ namespace Telbemex.GameObjects
                         {
                             m_reloadSnd.Play();
                         }
-                        catch (Exception e)
+                        catch (Exception)
                         {
                             // Sound failure is swallowed so a failed playback never blocks a shot
                             // that already used ammo.
-                            String error = e.Message;
                         }
                     }
                     

@@ -54,7 +54,7 @@ namespace Telbemex.GameStates
             }
 			uiMenuButtons = new UIButtonGroup(nMenuItems);
 			//lets create a button vert menu
-			float fWidth = (float)(Program.theGame.graphics.GraphicsDevice.Viewport.Width / 2f) - 100;
+			float fWidth = Program.theGame.graphics.GraphicsDevice.Viewport.Width / 2f - 100;
 			float fHeight = GameConstants.MenuButtonStartingHeight;
             int nButtonWidth = 275;
             int nTextOffset = 30;
@@ -164,7 +164,7 @@ namespace Telbemex.GameStates
                 buttonColor.A += 1;
                 if (buttonColor.A >= 255)
                 {
-                    buttonColor.A = (byte)255;
+                    buttonColor.A = 255;
                     bUpDown = false;
                 }
             }

@@ -46,7 +46,7 @@ namespace Telbemex.GameStates
                 // A byte can never exceed 255, so this test is met only at exactly 255.
                 if (buttonColor.A >= 255)
                 {
-                    buttonColor.A =(byte )255;
+                    buttonColor.A =255;
                     bUpDown=false;
                 }
             }

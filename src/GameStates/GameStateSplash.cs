@@ -61,10 +61,10 @@ namespace Telbemex.GameStates
 
 #if !XBOX
             float fX, fY;
-            fX = Program.theGame.graphics.GraphicsDevice.Viewport.Width / (float)2 -
-                txSplashTexture.Width / (float)2;
-            fY = Program.theGame.graphics.GraphicsDevice.Viewport.Height / (float)2 -
-                    txSplashTexture.Height / (float)2;
+            fX = Program.theGame.graphics.GraphicsDevice.Viewport.Width / 2f -
+                txSplashTexture.Width / 2f;
+            fY = Program.theGame.graphics.GraphicsDevice.Viewport.Height / 2f -
+                    txSplashTexture.Height / 2f;
 
             vSplashPosition = new Vector2(fX, fY);
 #endif
@@ -247,7 +247,7 @@ namespace Telbemex.GameStates
             else if (cContinueColor.A >= 255)
             {
                 // Make sure it's not > 255 (it'll wrap around)
-                cContinueColor.A = (byte)255;
+                cContinueColor.A = 255;
                 bUpDown = false;
             }
         }

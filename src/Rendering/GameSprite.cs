@@ -90,7 +90,7 @@ namespace Telbemex.Rendering
             sprite = Program.theGame.Content.Load<Texture2D>(strSpritePath);
 
             //Define the rectangle we need to make up our sub image
-            rcSource = new Microsoft.Xna.Framework.Rectangle(0, 0, sprite.Width, sprite.Height);
+            rcSource = new Rectangle(0, 0, sprite.Width, sprite.Height);
             rgbaColor = Color.White;
 
             vOrigin = new Vector2(0, 0);
@@ -123,9 +123,9 @@ namespace Telbemex.Rendering
 
                     Rectangle rcDest;
                     if (m_bUseSpecialShadowPos)
-                        rcDest = new Rectangle((int)m_vSpecialShadowPos.X + 4, (int)(m_vSpecialShadowPos.Y + rcSource.Height * 0.25f), (int)(rcSource.Width * 0.75), (int)(rcSource.Height / 2));
+                        rcDest = new Rectangle((int)m_vSpecialShadowPos.X + 4, (int)(m_vSpecialShadowPos.Y + rcSource.Height * 0.25f), (int)(rcSource.Width * 0.75), rcSource.Height / 2);
                     else
-                        rcDest = new Rectangle((int)vPosition.X + 4, (int)(vPosition.Y + rcSource.Height * 0.25f), (int)(rcSource.Width * 0.75), (int)(rcSource.Height / 2));
+                        rcDest = new Rectangle((int)vPosition.X + 4, (int)(vPosition.Y + rcSource.Height * 0.25f), (int)(rcSource.Width * 0.75), rcSource.Height / 2);
 
                     // The shadow is drawn at layer depth 1 while the sprite uses fLayer, so under
                     // a depth sort the shadow can sit behind the sprite.

@@ -17,7 +17,7 @@ namespace Telbemex.UIElements {
         private bool bSelected;
         private bool bPressed;
         /// <summary>
-        /// Accumulated but never read in the code shown.
+        /// Accumulated but never read.
         /// </summary>
         private float fLastDiff;
 

@@ -60,8 +60,7 @@ namespace Telbemex.GameObjects.Chapter3Enemies {
 
             m_bCanDropPowerup = true;
 
-            // The spawn effect starts at 128*2+64 = 320, presumably an offset for the 128-px boss.
-            AddSpawning(GameConstants.SpawningPath64x64, nBossSize * 2 + nBossSize / 2, 64, 64, 64, 0.5f);
+            AddSpawning(GameConstants.SpawningPath64x64, 320, 64, 64, 64, 0.5f);
 
             base.Initialize(vInitialPos, theMap);
 

@@ -93,11 +93,10 @@ namespace Telbemex.GameObjects.Chapter3Enemies
             {
                 m_Map.AddObject(new Skeleton(m_vPosition, m_Map));
                 fTimeTillSpawn = fSpawnTime;
-                // Assumes the current level logic is a GameLevelLogic; the cast throws otherwise.
-                Levels.GameLevelLogic tmpLevel = (Levels.GameLevelLogic)m_Map.m_tmCurrent;
                 // Spawned skeletons are added to the alive count so the level's wave and
-                // completion checks include them.
-                tmpLevel.m_nEnemiesAlive++;
+                // completion checks include them. The cast throws unless the current timeline
+                // object is a GameLevelLogic.
+                ((Levels.GameLevelLogic)m_Map.m_tmCurrent).m_nEnemiesAlive++;
             }
             else
             {

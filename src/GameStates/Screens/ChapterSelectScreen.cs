@@ -60,9 +60,9 @@ namespace Telbemex.GameStates.Screens
 
             vSSPos = new Vector2(235f, 294f);
             m_chp1SS = Program.theGame.Content.Load<Texture2D>(GameConstants.Chp1SS);
-            m_chp2SS = Program.theGame.Content.Load<Texture2D>(GameConstants.Chp2SS); ;
-            m_chp3SS = Program.theGame.Content.Load<Texture2D>(GameConstants.Chp3SS); ;
-            m_chp4SS = Program.theGame.Content.Load<Texture2D>(GameConstants.Chp4SS); ;
+            m_chp2SS = Program.theGame.Content.Load<Texture2D>(GameConstants.Chp2SS);
+            m_chp3SS = Program.theGame.Content.Load<Texture2D>(GameConstants.Chp3SS);
+            m_chp4SS = Program.theGame.Content.Load<Texture2D>(GameConstants.Chp4SS);
 
             // Input is ignored for half a second so the press that opened this screen does not
             // also pick a chapter.

@@ -76,7 +76,7 @@ namespace Telbemex.Levels.Survival
             m_nEnemiesAlive = 5;
             m_nEnemiesThisRound = 5;
 
-            // The value 8 is written here, but nothing shown in this file reads it afterwards.
+            // Chapter2Utils spreads each of its waves over this many spawn points.
             m_nMaxSpawnPointsThisRound = 8;
 
             m_Map.m_mHero.AddWeapon(new Weapon(1f, GameConstants.AMMO_TYPES.Rocket, m_Map.m_mHero.m_nTeam, m_Map.m_mHero, new GameSprite(GameConstants.RocketLauncherIcon)), true);

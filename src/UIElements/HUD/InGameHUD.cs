@@ -343,7 +343,7 @@ namespace Telbemex.UIElements.HUD
             // The red fill is narrowed to the health fraction, for example 30/100 of 100 px gives
             // 30 px. The full width is put back before the outline is drawn. A max health of zero
             // gives a float infinity or NaN before the int cast.
-            m_rcDestHealthBar.Width = (int)((int)nDestinationWidth * ((float)m_trackedObject.m_nHealth/(float)m_trackedObject.m_nMaxHealth));
+            m_rcDestHealthBar.Width = (int)(nDestinationWidth * ((float)m_trackedObject.m_nHealth/m_trackedObject.m_nMaxHealth));
             spriteBatch.Draw(m_sHealthBar.Sprite,m_rcDestHealthBar,m_rcSourceHealthBarBackground,m_colRGBHealthColor,MathHelper.ToRadians(fRotation), new Vector2(0f,0f), SpriteEffects.None,0.5f);
 
             //draw the over local
@@ -356,7 +356,7 @@ namespace Telbemex.UIElements.HUD
 
             nDestinationWidth = m_rcDestEnergyBar.Width;
             // Works the same way as the health bar, but uses the energy fraction.
-            m_rcDestEnergyBar.Width = (int)((int)nDestinationWidth * ((float)m_trackedObject.m_nEnergy/(float)m_trackedObject.m_nMaxEnergy));
+            m_rcDestEnergyBar.Width = (int)(nDestinationWidth * ((float)m_trackedObject.m_nEnergy/m_trackedObject.m_nMaxEnergy));
             spriteBatch.Draw(m_sEnergyBar.Sprite,m_rcDestEnergyBar,m_rcSourceEnergyBarBackground,m_colRGBEnergyColor,MathHelper.ToRadians(fRotation),new Vector2(0f,0f),SpriteEffects.None,0.5f);
 
             //draw the over local
@@ -373,7 +373,7 @@ namespace Telbemex.UIElements.HUD
                 int nBossBarWidth = 200;
                 m_rcBossRect.Width = nBossBarWidth;
                 m_rcBossRect.Height = 15;
-                m_rcBossRect.Width = (int)((int)nBossBarWidth * ((float)objBoss.m_nHealth / (float)objBoss.m_nMaxHealth));
+                m_rcBossRect.Width = (int)(nBossBarWidth * ((float)objBoss.m_nHealth / objBoss.m_nMaxHealth));
 
                 // Copies are made so the boss alpha does not change the colours the player's bars
                 // use.
@@ -420,7 +420,7 @@ namespace Telbemex.UIElements.HUD
             }
 
 
-            if ((m_currentMessage) != null)
+            if (m_currentMessage != null)
             {
                 Vector2 vMsgLength = m_hudFont.MeasureString(m_currentMessage.strMessage);
                 // Half the text size is taken off the centre point so the message sits centred on
